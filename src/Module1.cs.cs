@@ -149,7 +149,7 @@ internal partial class Module1
     internal static unsafe zo* kjw(zm* tree, int* _Keyval)
     {
         zo* pNode = (zo*) *(int*) tree;
-        zo* pCurrent = *(zo**) ((IntPtr) (void*) pNode + 4);
+        zo* pCurrent = (zo*) *(int*) ((IntPtr) (void*) pNode + 4);
         if (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0)
         {
             int key = *_Keyval;
@@ -160,12 +160,12 @@ internal partial class Module1
                 // key. When every key is smaller, or the tree is empty, the head node comes back.
                 if (*(int*) ((IntPtr) (void*) pCurrent + 16) < key)
                 {
-                    pCurrent = *(zo**) ((IntPtr) (void*) pCurrent + 8);
+                    pCurrent = (zo*) *(int*) ((IntPtr) (void*) pCurrent + 8);
                 }
                 else
                 {
                     pNode = pCurrent;
-                    pCurrent = *(zo**) pCurrent;
+                    pCurrent = (zo*) *(int*) pCurrent;
                 }
             }
             while (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0);
@@ -361,7 +361,7 @@ internal partial class Module1
     internal static unsafe np* knm(mp* tree, int* _Keyval)
     {
         np* pNode = (np*) *(int*) tree;
-        np* pCurrent = *(np**) ((IntPtr) (void*) pNode + 4);
+        np* pCurrent = (np*) *(int*) ((IntPtr) (void*) pNode + 4);
         if (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0)
         {
             int key = *_Keyval;
@@ -369,12 +369,12 @@ internal partial class Module1
             {
                 if (*(int*) ((IntPtr) (void*) pCurrent + 16) < key)
                 {
-                    pCurrent = *(np**) ((IntPtr) (void*) pCurrent + 8);
+                    pCurrent = (np*) *(int*) ((IntPtr) (void*) pCurrent + 8);
                 }
                 else
                 {
                     pNode = pCurrent;
-                    pCurrent = *(np**) pCurrent;
+                    pCurrent = (np*) *(int*) pCurrent;
                 }
             }
             while (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0);
@@ -682,7 +682,7 @@ internal partial class Module1
         {
             *(int*) ((IntPtr) (void*) progress + 136) = 0;
             Module1.AfxGetMainWnd();
-            CWnd* parent = *(CWnd**) ((IntPtr) progress + 128);
+            CWnd* parent = (CWnd*) *(int*) ((IntPtr) progress + 128);
             if (parent != null)
                 Module1.oox(parent, 1);
         }
