@@ -25,7 +25,7 @@ internal struct CSize { public int cx, cy; }
 [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct _SYSTEMTIME { }
 internal unsafe struct CArchive { public byte* m_lpBufCur, m_lpBufMax; }
 internal unsafe struct CDataExchange { public int m_bSaveAndValidate; public CWnd* m_pDlgWnd; }
-internal struct CRuntimeClass { public int m_lpszClassName, m_nObjectSize; }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CRuntimeClass { }
 internal unsafe struct AFX_MSGMAP_ENTRY { public uint nMessage, nCode, nID, nSig; public void* pfn; }
 internal unsafe struct AFX_MSGMAP { public int count; public AFX_MSGMAP_ENTRY* entries; }
 
