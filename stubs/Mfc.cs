@@ -112,7 +112,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int DoModal(CWnd* dialog)
     {
-        Wnd wnd = Module1.W(*(HWND__**) ((IntPtr) dialog + 32));
+        Wnd wnd = Module1.W(Module1.kpw((CWnd*) dialog));
         Module1.Print(wnd);
         while (!wnd.ended)
         {
@@ -131,7 +131,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe CWnd* ooe(CWnd* wnd, int nID)
     {
-        Wnd child = Module1.W(*(HWND__**) ((IntPtr) wnd + 32))?.children.Find(c => c.id == nID);
+        Wnd child = Module1.W(Module1.kpw(wnd))?.children.Find(c => c.id == nID);
         return child == null ? null : child.obj;
     }
 
@@ -140,7 +140,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int oox(CWnd* wnd, int bEnable)
     {
-        Wnd window = Module1.W(*(HWND__**) ((IntPtr) wnd + 32));
+        Wnd window = Module1.W(Module1.kpw(wnd));
         bool wasDisabled = !window.enabled;
         window.enabled = bEnable != 0;
         return wasDisabled ? 1 : 0;
@@ -169,13 +169,13 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void DDX_Control(CDataExchange* pDX, int nIDC, CWnd* rControl)
     {
-        if (*(HWND__**) ((IntPtr) rControl + 32) == null)
-            Module1.ovt(rControl, *(HWND__**) ((IntPtr) Module1.ooe(pDX->m_pDlgWnd, nIDC) + 32));
+        if (Module1.kpw(rControl) == null)
+            Module1.ovt(rControl, Module1.kpw(Module1.ooe(pDX->m_pDlgWnd, nIDC)));
     }
 
     internal static unsafe void DDX_CBString(CDataExchange* pDX, int nIDC, ce* value)
     {
-        Wnd comboBox = Module1.W(*(HWND__**) ((IntPtr) Module1.ooe(pDX->m_pDlgWnd, nIDC) + 32));
+        Wnd comboBox = Module1.W(Module1.kpw(Module1.ooe(pDX->m_pDlgWnd, nIDC)));
         if (pDX->m_bSaveAndValidate == 0)
         {
             comboBox.text = Module1.Text(*(int*) value);
@@ -218,7 +218,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int oog(CWnd* wnd, int nCmdShow)
     {
-        Wnd window = Module1.W(*(HWND__**) ((IntPtr) wnd + 32));
+        Wnd window = Module1.W(Module1.kpw(wnd));
         int wasVisible = (int) (window.style >> 28 & 1U);
         window.style = nCmdShow == 0 ? window.style & ~0x10000000U : window.style | 0x10000000U;
         return wasVisible;
@@ -229,7 +229,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int ouy(CWnd* wnd, uint dwRemove, uint dwAdd, uint nFlags)
     {
-        Wnd window = Module1.W(*(HWND__**) ((IntPtr) wnd + 32));
+        Wnd window = Module1.W(Module1.kpw(wnd));
         window.style = window.style & ~dwRemove | dwAdd;
         return 1;
     }
@@ -239,7 +239,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int osw(CWnd* wnd)
     {
-        Wnd window = Module1.W(*(HWND__**) ((IntPtr) wnd + 32));
+        Wnd window = Module1.W(Module1.kpw(wnd));
         if (window == null)
             return 0;
         Module1.SendMessageA((HWND__*) window.handle, 2U, 0U, 0);
@@ -259,7 +259,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe CHeaderCtrl* oos(CListCtrl* list)
     {
-        Wnd header = Module1.W(*(HWND__**) ((IntPtr) list + 32)).children.Find(c => c.kind == "header");
+        Wnd header = Module1.W(Module1.kpw((CWnd*) list)).children.Find(c => c.kind == "header");
         return header == null ? null : (CHeaderCtrl*) header.obj;
     }
 
@@ -282,14 +282,14 @@ internal partial class Module1
     /// <summary>
     /// CListCtrl::GetItemData: the row's lParam.
     /// </summary>
-    internal static unsafe ItemData* ovr(CListCtrl* list, int nItem) => (ItemData*) Module1.W(*(HWND__**) ((IntPtr) list + 32)).rows[nItem].data;
+    internal static unsafe ItemData* ovr(CListCtrl* list, int nItem) => (ItemData*) Module1.W(Module1.kpw((CWnd*) list)).rows[nItem].data;
 
     /// <summary>
     /// CListCtrl::SetItem: mask 1 (LVIF_TEXT) sets the text, mask 4 (LVIF_PARAM) the lParam.
     /// </summary>
     internal static unsafe int ovq(CListCtrl* list, int nItem, int nSubItem, uint nMask, int lpszItem, int nImage, uint nState, uint nStateMask, int lParam)
     {
-        Wnd window = Module1.W(*(HWND__**) ((IntPtr) list + 32));
+        Wnd window = Module1.W(Module1.kpw((CWnd*) list));
         if (nItem < 0 || nItem >= window.rows.Count)
             return 0;
         (string text, int data) row = window.rows[nItem];
@@ -302,7 +302,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int ksj(CListCtrl* list, uint nMask, int nItem, sbyte* lpszItem, uint nState, uint nStateMask, int nImage, int lParam)
     {
-        Wnd window = Module1.W(*(HWND__**) ((IntPtr) list + 32));
+        Wnd window = Module1.W(Module1.kpw((CWnd*) list));
         nItem = Math.Clamp(nItem, 0, window.rows.Count);
         window.rows.Insert(nItem, ((nMask & 1U) != 0 ? Module1.Text((int) lpszItem) : "", (nMask & 4U) != 0 ? lParam : 0));
         return nItem;
@@ -311,5 +311,5 @@ internal partial class Module1
     /// <summary>
     /// CDialog::OnCancel: ends the dialog with IDCANCEL.
     /// </summary>
-    internal static unsafe void oow(CDialog* dialog) => Module1.EndDialog(Module1.W(*(HWND__**) ((IntPtr) dialog + 32)), 2);
+    internal static unsafe void oow(CDialog* dialog) => Module1.EndDialog(Module1.W(Module1.kpw((CWnd*) dialog)), 2);
 }
