@@ -57,6 +57,11 @@ internal partial class Module1
         *(void***) wnd = table;
     }
 
+    /// <summary>
+    /// The object's virtual in that slot of its table, null for MFC's default.
+    /// </summary>
+    internal static unsafe void* Virtual(CWnd* wnd, int slot) => *(void***) wnd == null ? null : (*(void***) wnd)[slot];
+
     internal static unsafe AFX_MSGMAP* MsgMap(params AFX_MSGMAP_ENTRY[] entries)
     {
         AFX_MSGMAP* map = (AFX_MSGMAP*) Module1.@new(16U);
@@ -94,10 +99,9 @@ internal partial class Module1
 
     internal static unsafe void UpdateData(Wnd dialog, int save)
     {
-        void** table = *(void***) dialog.obj;
         CDataExchange exchange = new CDataExchange { m_bSaveAndValidate = save, m_pDlgWnd = dialog.obj };
-        if (table != null && table[1] != null)
-            ((delegate*<CWnd*, CDataExchange*, void>) table[1])(dialog.obj, &exchange);
+        if (Module1.Virtual(dialog.obj, 1) != null)
+            ((delegate*<CWnd*, CDataExchange*, void>) Module1.Virtual(dialog.obj, 1))(dialog.obj, &exchange);
     }
 
     internal static void EndDialog(Wnd dialog, int result)
@@ -273,9 +277,8 @@ internal partial class Module1
             return 0;
         *(HWND__**) ((IntPtr) wnd + 32) = hWnd;
         window.obj = wnd;
-        void** table = *(void***) wnd;
-        if (table != null && table[2] != null)
-            ((delegate*<CWnd*, void>) table[2])(wnd);
+        if (Module1.Virtual(wnd, 2) != null)
+            ((delegate*<CWnd*, void>) Module1.Virtual(wnd, 2))(wnd);
         return 1;
     }
 

@@ -60,8 +60,8 @@ internal partial class Module1
         Wnd wnd = Module1.W(hWnd);
         if (wnd == null)
             return 0;
-        void** table = *(void***) wnd.obj;
-        AFX_MSGMAP* map = table == null || table[0] == null ? null : ((delegate*<CWnd*, AFX_MSGMAP*>) table[0])(wnd.obj);
+        void* getMessageMap = Module1.Virtual(wnd.obj, 0);
+        AFX_MSGMAP* map = getMessageMap == null ? null : ((delegate*<CWnd*, AFX_MSGMAP*>) getMessageMap)(wnd.obj);
         for (int i = 0; map != null && i < map->count; i++)
         {
             AFX_MSGMAP_ENTRY* entry = map->entries + i;
