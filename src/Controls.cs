@@ -15,7 +15,7 @@ internal partial class Module1
         Module1.krd(helper);
         Module1.kre(helper, wnd);
         tagRECT rect;
-        Module1.GetClientRect(Module1.kpw(wnd), &rect);
+        Module1.GetClientRect(Module1.GetSafeHwnd(wnd), &rect);
         Module1.krf(helper, rect.right, rect.bottom);
         *(CScrollHelper**) ((IntPtr) wnd + offset) = helper;
     }
@@ -72,7 +72,7 @@ internal partial class Module1
     {
         if (*(int*) helper == 0)
             return;
-        HWND__* hWnd = Module1.kpw((CWnd*) *(int*) helper);
+        HWND__* hWnd = Module1.GetSafeHwnd((CWnd*) *(int*) helper);
         int* current = (int*) ((IntPtr) helper + 20 + 4 * nBar);
         int limit = *(int*) ((IntPtr) helper + 12 + 4 * nBar) - *(int*) ((IntPtr) helper + 4 + 4 * nBar);
         position = Math.Max(0, Math.Min(position, limit));
@@ -92,7 +92,7 @@ internal partial class Module1
     {
         if (*(int*) helper == 0)
             return;
-        HWND__* hWnd = Module1.kpw((CWnd*) *(int*) helper);
+        HWND__* hWnd = Module1.GetSafeHwnd((CWnd*) *(int*) helper);
         tagRECT rect;
         Module1.GetClientRect(hWnd, &rect);
         *(int*) ((IntPtr) helper + 4) = rect.right - rect.left;
@@ -133,7 +133,7 @@ internal partial class Module1
     {
         CWnd* parent = (CWnd*) *(int*) ((IntPtr) progress + 128);
         if (parent != null)
-            Module1.oox(parent, 0);
+            Module1.EnableWindow(parent, 0);
         *(int*) ((IntPtr) progress + 136) = 1;
         return 1;
     }
@@ -144,7 +144,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int kqi(CProgressWnd* progress, int nPos)
     {
-        if (Module1.IsWindow(Module1.kpw((CWnd*) progress)) == 0)
+        if (Module1.IsWindow(Module1.GetSafeHwnd((CWnd*) progress)) == 0)
             return *(int*) ((IntPtr) progress + 144);
         Module1.kqf(progress);
         *(int*) ((IntPtr) progress + 144) = nPos;
@@ -157,7 +157,7 @@ internal partial class Module1
     internal static unsafe void kqq(CProgressWnd* progress)
     {
         tagRECT rect;
-        Module1.GetWindowRect(Module1.kpw((CWnd*) progress), &rect);
+        Module1.GetWindowRect(Module1.GetSafeHwnd((CWnd*) progress), &rect);
         Module1.WriteProfileInt("Settings", "ProgressX", rect.left);
         Module1.WriteProfileInt("Settings", "ProgressY", rect.top);
     }

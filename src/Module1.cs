@@ -12,11 +12,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void kga(CPayee* payee)
     {
-        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.ooe((CWnd*) payee, 1066) + 32), 240U, 0U, 0);
+        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1066) + 32), 240U, 0U, 0);
         if (state == 0)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1058), 0);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1058), 0);
         else if (state == 1)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1058), 1);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1058), 1);
     }
 
     /// <summary>
@@ -24,11 +24,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void kgb(CPayee* payee)
     {
-        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.ooe((CWnd*) payee, 1065) + 32), 240U, 0U, 0);
+        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1065) + 32), 240U, 0U, 0);
         if (state == 0)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1056), 0);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1056), 0);
         else if (state == 1)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1056), 1);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1056), 1);
     }
 
     /// <summary>
@@ -36,11 +36,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void kgc(CPayee* payee)
     {
-        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.ooe((CWnd*) payee, 1067) + 32), 240U, 0U, 0);
+        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1067) + 32), 240U, 0U, 0);
         if (state == 0)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1100), 0);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1100), 0);
         else if (state == 1)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1100), 1);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1100), 1);
     }
 
     /// <summary>
@@ -70,12 +70,12 @@ internal partial class Module1
         Module1.kri(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nFlags, zDelta, pt);
 
     /// <summary>
-    /// orv runs on the window before the helper is told about the new size. krj ignores the type
+    /// Default runs on the window before the helper is told about the new size. krj ignores the type
     /// and size arguments and only calls krk.
     /// </summary>
     internal static unsafe void kgg(CPayee* payee, uint nType, int cx, int cy)
     {
-        Module1.orv((CWnd*) payee);
+        Module1.Default((CWnd*) payee);
         Module1.krj(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nType, cx, cy);
     }
 
@@ -84,11 +84,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void kgi(CPayee* payee)
     {
-        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.ooe((CWnd*) payee, 1348) + 32), 240U, 0U, 0);
+        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1348) + 32), 240U, 0U, 0);
         if (state == 0)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1273), 0);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1273), 0);
         else if (state == 1)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1273), 1);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1273), 1);
     }
 
     /// <summary>
@@ -96,11 +96,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void kgj(CPayee* payee)
     {
-        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.ooe((CWnd*) payee, 1349) + 32), 240U, 0U, 0);
+        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1349) + 32), 240U, 0U, 0);
         if (state == 0)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1274), 0);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1274), 0);
         else if (state == 1)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1274), 1);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1274), 1);
     }
 
     /// <summary>
@@ -108,18 +108,18 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void kgk(CPayee* payee)
     {
-        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.ooe((CWnd*) payee, 1350) + 32), 240U, 0U, 0);
+        int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1350) + 32), 240U, 0U, 0);
         if (state == 0)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1275), 0);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1275), 0);
         else if (state == 1)
-            Module1.oox(Module1.ooe((CWnd*) payee, 1275), 1);
+            Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1275), 1);
     }
 
-    internal static unsafe CRuntimeClass* kix() => Module1.ooz();
+    internal static unsafe CRuntimeClass* kix() => Module1.CDialogClass();
 
     internal static unsafe void kjc(CPayer3* payer, CDataExchange* pDX)
     {
-        Module1.DDX_CBString(pDX, 1051, (ce*) ((IntPtr) (void*) payer + 208));
+        Module1.DDX_CBString(pDX, 1051, (CStringT*) ((IntPtr) (void*) payer + 208));
         Module1.DDX_Control(pDX, 1018, (CWnd*) ((IntPtr) (void*) payer + 216));
         Module1.DDX_Control(pDX, 1019, (CWnd*) ((IntPtr) (void*) payer + 344));
     }
@@ -189,7 +189,7 @@ internal partial class Module1
     /// <summary>
     /// Nodes are 100 bytes each. Above 42949672 nodes the product no longer fits in 32 bits, since
     /// 42949673 × 100 = 4294967300. In that case uint.MaxValue is requested instead of a wrapped
-    /// small size. Requests of 4096 bytes or more go to hic and smaller ones to new. A count of
+    /// small size. Requests of 4096 bytes or more go to _Allocate_manually_vector_aligned and smaller ones to new. A count of
     /// zero returns null without allocating.
     /// </summary>
     internal static unsafe zo* kkd(zt* allocator, uint _Count)
@@ -197,9 +197,9 @@ internal partial class Module1
         uint size = _Count * 100U;
         void* memory;
         if (42949672U < _Count)
-            memory = Module1.hic(uint.MaxValue);
+            memory = Module1._Allocate_manually_vector_aligned(uint.MaxValue);
         else if (size >= 4096U)
-            memory = Module1.hic(size);
+            memory = Module1._Allocate_manually_vector_aligned(size);
         else if (size != 0U)
             memory = Module1.@new(size);
         else
@@ -215,7 +215,7 @@ internal partial class Module1
         Module1.delete((void*) _Ptr, 100U);
     }
 
-    internal static unsafe CRuntimeClass* kkk() => Module1.ooz();
+    internal static unsafe CRuntimeClass* kkk() => Module1.CDialogClass();
 
     internal static unsafe void kkp(PayrollYear* dialog, CDataExchange* pDX)
     {
@@ -230,8 +230,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void kks(PayrollYear* dialog)
     {
-        CWnd* checkedButton = Module1.ooe((CWnd*) dialog, 1049);
-        CWnd* otherButton = Module1.ooe((CWnd*) dialog, 1050);
+        CWnd* checkedButton = Module1.GetDlgItem((CWnd*) dialog, 1049);
+        CWnd* otherButton = Module1.GetDlgItem((CWnd*) dialog, 1050);
         if (Module1.SendMessageA(*(HWND__**) ((IntPtr) checkedButton + 32), 240U, 0U, 0) != 1)
             return;
         Module1.SendMessageA(*(HWND__**) ((IntPtr) otherButton + 32), 241U, 0U, 0);
@@ -243,30 +243,30 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void kkt(PayrollYear* dialog)
     {
-        CWnd* otherButton = Module1.ooe((CWnd*) dialog, 1049);
-        if (Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.ooe((CWnd*) dialog, 1050) + 32), 240U, 0U, 0) != 1)
+        CWnd* otherButton = Module1.GetDlgItem((CWnd*) dialog, 1049);
+        if (Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) dialog, 1050) + 32), 240U, 0U, 0) != 1)
             return;
         Module1.SendMessageA(*(HWND__**) ((IntPtr) otherButton + 32), 241U, 0U, 0);
         Module1.PayrollYearUserChoice = 3;
     }
 
     /// <summary>
-    /// Both handlers record choice 1 before oow runs. The value is therefore already set for
+    /// Both handlers record choice 1 before OnCancel runs. The value is therefore already set for
     /// anything that reads PayrollYearUserChoice afterwards.
     /// </summary>
     internal static unsafe void kkw(PayrollYear* dialog)
     {
         Module1.PayrollYearUserChoice = 1;
-        Module1.oow((CDialog*) dialog);
+        Module1.OnCancel((CDialog*) dialog);
     }
 
     internal static unsafe void kkx(PayrollYear* dialog)
     {
         Module1.PayrollYearUserChoice = 1;
-        Module1.oow((CDialog*) dialog);
+        Module1.OnCancel((CDialog*) dialog);
     }
 
-    internal static unsafe CRuntimeClass* kkz() => Module1.ooz();
+    internal static unsafe CRuntimeClass* kkz() => Module1.CDialogClass();
 
     internal static unsafe void kle(PDSHowTo* dialog, CDataExchange* pDX)
     {
@@ -301,13 +301,13 @@ internal partial class Module1
 
     internal static unsafe void kll(PDSHowTo* dialog, uint nType, int cx, int cy)
     {
-        Module1.orv((CWnd*) dialog);
+        Module1.Default((CWnd*) dialog);
         Module1.krj(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nType, cx, cy);
     }
 
     internal static unsafe CArchive* oyb(CArchive* archive, int* i) => Module1.kjn(archive, i);
 
-    internal static unsafe CRuntimeClass* klo() => Module1.opq();
+    internal static unsafe CRuntimeClass* klo() => Module1.MenuBaseClass();
 
     internal static unsafe void klt(PermDataSetMenu* menu, CDataExchange* pDX) => Module1.DDX_Control(pDX, 1025, (CWnd*) ((IntPtr) (void*) menu + 208));
 
@@ -344,7 +344,7 @@ internal partial class Module1
 
     internal static unsafe void kna(PermDataSetMenu* menu, uint nType, int cx, int cy)
     {
-        Module1.orv((CWnd*) menu);
+        Module1.Default((CWnd*) menu);
         Module1.krj(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nType, cx, cy);
     }
 
@@ -404,9 +404,9 @@ internal partial class Module1
         uint size = _Count * 200U;
         void* memory;
         if (21474836U < _Count)
-            memory = Module1.hic(uint.MaxValue);
+            memory = Module1._Allocate_manually_vector_aligned(uint.MaxValue);
         else if (size >= 4096U)
-            memory = Module1.hic(size);
+            memory = Module1._Allocate_manually_vector_aligned(size);
         else if (size != 0U)
             memory = Module1.@new(size);
         else
@@ -416,7 +416,7 @@ internal partial class Module1
 
     /// <summary>
     /// Field-by-field assignment that returns at once on self-assignment. Offset 0 is never copied,
-    /// so the target keeps its own first field. The field at 48 goes through ong, and every other
+    /// so the target keeps its own first field. The field at 48 goes through Assign, and every other
     /// field is copied as a plain 32-bit value. A field added to prcat needs a line here too.
     /// </summary>
     internal static unsafe prcat* kod(prcat* target, prcat* cSource)
@@ -434,7 +434,7 @@ internal partial class Module1
         *(int*) ((IntPtr) (void*) target + 36) = *(int*) ((IntPtr) (void*) cSource + 36);
         *(int*) ((IntPtr) (void*) target + 40) = *(int*) ((IntPtr) (void*) cSource + 40);
         *(int*) ((IntPtr) (void*) target + 44) = *(int*) ((IntPtr) (void*) cSource + 44);
-        Module1.ong((ce*) ((IntPtr) (void*) target + 48), (ce*) ((IntPtr) (void*) cSource + 48));
+        Module1.Assign((CStringT*) ((IntPtr) (void*) target + 48), (CStringT*) ((IntPtr) (void*) cSource + 48));
         *(int*) ((IntPtr) (void*) target + 52) = *(int*) ((IntPtr) (void*) cSource + 52);
         *(int*) ((IntPtr) (void*) target + 56) = *(int*) ((IntPtr) (void*) cSource + 56);
         *(int*) ((IntPtr) (void*) target + 60) = *(int*) ((IntPtr) (void*) cSource + 60);
@@ -589,11 +589,11 @@ internal partial class Module1
     /// <summary>
     /// A null window yields a null handle instead of a read at offset 32.
     /// </summary>
-    internal static unsafe HWND__* kpw(CWnd* wnd) => wnd == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) wnd + 32);
+    internal static unsafe HWND__* GetSafeHwnd(CWnd* wnd) => wnd == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) wnd + 32);
 
     /// <summary>
     /// Acts only on a live, visible window. 268435456 is 0x10000000, the WS_VISIBLE style bit,
-    /// handed to ouy after oog runs.
+    /// handed to ModifyStyle after ShowWindow runs.
     /// </summary>
     internal static unsafe void kqe(CProgressWnd* progress)
     {
@@ -602,8 +602,8 @@ internal partial class Module1
         int isWindow = Module1.IsWindow(progress == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) progress + 32));
         if (isWindow == 0 || Module1.IsWindowVisible(*(HWND__**) ((IntPtr) (void*) progress + 32)) == 0)
             return;
-        Module1.oog((CWnd*) progress, 0);
-        Module1.ouy((CWnd*) progress, 268435456U, 0U, 0U);
+        Module1.ShowWindow((CWnd*) progress, 0);
+        Module1.ModifyStyle((CWnd*) progress, 268435456U, 0U, 0U);
     }
 
     /// <summary>
@@ -615,8 +615,8 @@ internal partial class Module1
     {
         if (Module1.IsWindow(progress == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) progress + 32)) == 0 || Module1.IsWindowVisible(*(HWND__**) ((IntPtr) (void*) progress + 32)) != 0)
             return;
-        Module1.ouy((CWnd*) progress, 0U, 268435456U, 0U);
-        Module1.oog((CWnd*) progress, 8);
+        Module1.ModifyStyle((CWnd*) progress, 0U, 268435456U, 0U);
+        Module1.ShowWindow((CWnd*) progress, 8);
         Module1.RedrawWindow(*(HWND__**) ((IntPtr) (void*) progress + 32), (tagRECT*) 0, (HRGN__*) 0, 1285U);
     }
 
@@ -671,7 +671,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The flag at 136 is cleared before oox(parent, 1), so a second call does not repeat that
+    /// The flag at 136 is cleared before EnableWindow(parent, 1), so a second call does not repeat that
     /// step. The parent pointer at 128 may be null and is then skipped.
     /// </summary>
     internal static unsafe int kqn(CProgressWnd* progress)
@@ -684,9 +684,9 @@ internal partial class Module1
             Module1.AfxGetMainWnd();
             CWnd* parent = (CWnd*) *(int*) ((IntPtr) progress + 128);
             if (parent != null)
-                Module1.oox(parent, 1);
+                Module1.EnableWindow(parent, 1);
         }
-        return Module1.osw((CWnd*) progress);
+        return Module1.DestroyWindow((CWnd*) progress);
     }
 
     internal static unsafe Rijndael* kqs(Rijndael* cipher)
@@ -835,9 +835,9 @@ internal partial class Module1
 
     internal static unsafe void ksp(CSortListCtrl* list)
     {
-        Module1.ovs((CWnd*) list);
-        CWnd* header = (CWnd*) Module1.oos((CListCtrl*) list);
-        Module1.ovt((CWnd*) ((IntPtr) (void*) list + 128), header == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) header + 32));
+        Module1.PreSubclassWindow((CWnd*) list);
+        CWnd* header = (CWnd*) Module1.GetHeaderCtrl((CListCtrl*) list);
+        Module1.SubclassWindow((CWnd*) ((IntPtr) (void*) list + 128), header == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) header + 32));
     }
 
     /// <summary>
@@ -848,21 +848,21 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void ksq(CSortListCtrl* list, int iItem)
     {
-        ItemData* itemData = Module1.ovr((CListCtrl*) list, iItem);
+        ItemData* itemData = Module1.GetItemData((CListCtrl*) list, iItem);
         sbyte** texts = *(sbyte***) itemData;
         int index = 0;
         if (0 < *(int*) ((IntPtr) (void*) list + 264))
         {
             do
             {
-                Module1.oon((void*) texts[index]);
+                Module1.deleteArray((void*) texts[index]);
                 index = index + 1;
             }
             while (index < *(int*) ((IntPtr) (void*) list + 264));
         }
-        Module1.oon((void*) texts);
+        Module1.deleteArray((void*) texts);
         Module1.delete((void*) itemData, 8U);
-        Module1.ovq((CListCtrl*) list, iItem, 0, 4U, 0, 0, 0U, 0U, 0);
+        Module1.SetItem((CListCtrl*) list, iItem, 0, 4U, 0, 0, 0U, 0U, 0);
     }
 
     /// <summary>
@@ -918,7 +918,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same per-row cleanup as ksr, followed by osx instead of deleting the items.
+    /// Same per-row cleanup as ksr, followed by OnDestroy instead of deleting the items.
     /// </summary>
     internal static unsafe void ksw(CSortListCtrl* list)
     {
@@ -932,12 +932,12 @@ internal partial class Module1
             }
             while (item < Module1.SendMessageA(*(HWND__**) ((IntPtr) (void*) list + 32), 4100U, 0U, 0));
         }
-        Module1.osx((CWnd*) list);
+        Module1.OnDestroy((CWnd*) list);
     }
 
     /// <summary>
     /// Inserts a row whose lParam (mask 4, LVIF_PARAM) points to a new 8-byte ItemData holding
-    /// arrpsz, with its second field zeroed. ksq later hands arrpsz and each of its strings to oon,
+    /// arrpsz, with its second field zeroed. ksq later hands arrpsz and each of its strings to deleteArray,
     /// so they must stay valid until that row is cleared.
     /// </summary>
     internal static unsafe int ksx(CSortListCtrl* list, int iItem, sbyte** arrpsz)
@@ -966,6 +966,6 @@ internal partial class Module1
                 Module1.delete((void*) pVoid, 8U);
         }
         *(int*) itemData = (int) arrpsz;
-        return Module1.ovq((CListCtrl*) list, iItem, 0, 4U, 0, 0, 0U, 0U, (int) itemData);
+        return Module1.SetItem((CListCtrl*) list, iItem, 0, 4U, 0, 0, 0U, 0U, (int) itemData);
     }
 }

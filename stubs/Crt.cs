@@ -48,17 +48,17 @@ internal partial class Module1
     /// <summary>
     /// Allocation of large blocks; the same heap.
     /// </summary>
-    internal static unsafe void* hic(uint size) => Module1.@new(size);
+    internal static unsafe void* _Allocate_manually_vector_aligned(uint size) => Module1.@new(size);
 
     /// <summary>
     /// operator delete. Freeing a block that is not live throws.
     /// </summary>
-    internal static unsafe void delete(void* block, uint size) => Module1.oon(block);
+    internal static unsafe void delete(void* block, uint size) => Module1.deleteArray(block);
 
     /// <summary>
     /// operator delete[].
     /// </summary>
-    internal static unsafe void oon(void* block)
+    internal static unsafe void deleteArray(void* block)
     {
         if (block == null)
             return;

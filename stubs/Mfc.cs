@@ -12,7 +12,7 @@ namespace ATL
     /// <summary>
     /// CString: the 32-bit address of a NUL-terminated string in the heap, 0 when empty.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ce { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CStringT { }
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 128)] internal struct CWnd { }
@@ -31,7 +31,7 @@ internal unsafe struct AFX_MSGMAP { public int count; public AFX_MSGMAP_ENTRY* e
 
 internal partial class Module1
 {
-    private static unsafe CRuntimeClass* dialogClass, permDataSetMenuBaseClass;
+    private static unsafe CRuntimeClass* dialogClass, menuBaseClass;
     private static unsafe CWnd* m_pMainWnd;
 
     internal static unsafe sbyte* Str(string text)
@@ -116,7 +116,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int DoModal(CWnd* dialog)
     {
-        Wnd wnd = Module1.W(Module1.kpw((CWnd*) dialog));
+        Wnd wnd = Module1.W(Module1.GetSafeHwnd((CWnd*) dialog));
         Module1.Print(wnd);
         while (!wnd.ended)
         {
@@ -126,25 +126,25 @@ internal partial class Module1
             else
                 Module1.Input(line);
         }
-        Module1.osw(dialog);
+        Module1.DestroyWindow(dialog);
         return wnd.result;
     }
 
     /// <summary>
     /// GetDlgItem: the object of the child window with this id.
     /// </summary>
-    internal static unsafe CWnd* ooe(CWnd* wnd, int nID)
+    internal static unsafe CWnd* GetDlgItem(CWnd* wnd, int nID)
     {
-        Wnd child = Module1.W(Module1.kpw(wnd))?.children.Find(c => c.id == nID);
+        Wnd child = Module1.W(Module1.GetSafeHwnd(wnd))?.children.Find(c => c.id == nID);
         return child == null ? null : child.obj;
     }
 
     /// <summary>
     /// EnableWindow: returns whether the window was disabled.
     /// </summary>
-    internal static unsafe int oox(CWnd* wnd, int bEnable)
+    internal static unsafe int EnableWindow(CWnd* wnd, int bEnable)
     {
-        Wnd window = Module1.W(Module1.kpw(wnd));
+        Wnd window = Module1.W(Module1.GetSafeHwnd(wnd));
         bool wasDisabled = !window.enabled;
         window.enabled = bEnable != 0;
         return wasDisabled ? 1 : 0;
@@ -153,33 +153,33 @@ internal partial class Module1
     /// <summary>
     /// CWnd::Default: no default window procedure here.
     /// </summary>
-    internal static unsafe int orv(CWnd* wnd) => 0;
+    internal static unsafe int Default(CWnd* wnd) => 0;
 
-    internal static unsafe int osx(CWnd* wnd) => 0;
+    internal static unsafe int OnDestroy(CWnd* wnd) => 0;
 
     /// <summary>
     /// CWnd::PreSubclassWindow does nothing.
     /// </summary>
-    internal static unsafe void ovs(CWnd* wnd)
+    internal static unsafe void PreSubclassWindow(CWnd* wnd)
     {
     }
 
-    internal static unsafe CRuntimeClass* ooz() => dialogClass != null ? dialogClass : (dialogClass = (CRuntimeClass*) Module1.@new(8U));
+    internal static unsafe CRuntimeClass* CDialogClass() => dialogClass != null ? dialogClass : (dialogClass = (CRuntimeClass*) Module1.@new(8U));
 
-    internal static unsafe CRuntimeClass* opq() => permDataSetMenuBaseClass != null ? permDataSetMenuBaseClass : (permDataSetMenuBaseClass = (CRuntimeClass*) Module1.@new(8U));
+    internal static unsafe CRuntimeClass* MenuBaseClass() => menuBaseClass != null ? menuBaseClass : (menuBaseClass = (CRuntimeClass*) Module1.@new(8U));
 
     /// <summary>
     /// DDX_Control: the first exchange subclasses the child window into the member.
     /// </summary>
     internal static unsafe void DDX_Control(CDataExchange* pDX, int nIDC, CWnd* rControl)
     {
-        if (Module1.kpw(rControl) == null)
-            Module1.ovt(rControl, Module1.kpw(Module1.ooe(pDX->m_pDlgWnd, nIDC)));
+        if (Module1.GetSafeHwnd(rControl) == null)
+            Module1.SubclassWindow(rControl, Module1.GetSafeHwnd(Module1.GetDlgItem(pDX->m_pDlgWnd, nIDC)));
     }
 
-    internal static unsafe void DDX_CBString(CDataExchange* pDX, int nIDC, ce* value)
+    internal static unsafe void DDX_CBString(CDataExchange* pDX, int nIDC, CStringT* value)
     {
-        Wnd comboBox = Module1.W(Module1.kpw(Module1.ooe(pDX->m_pDlgWnd, nIDC)));
+        Wnd comboBox = Module1.W(Module1.GetSafeHwnd(Module1.GetDlgItem(pDX->m_pDlgWnd, nIDC)));
         if (pDX->m_bSaveAndValidate == 0)
         {
             comboBox.text = Module1.Text(*(int*) value);
@@ -187,7 +187,7 @@ internal partial class Module1
         }
         int old = *(int*) value;
         *(int*) value = (int) Module1.Str(comboBox.text);
-        Module1.oon((void*) old);
+        Module1.deleteArray((void*) old);
     }
 
     /// <summary>
@@ -205,14 +205,14 @@ internal partial class Module1
     /// <summary>
     /// CString assignment: the text is copied into a new heap block and the old one released.
     /// </summary>
-    internal static unsafe ce* ong(ce* target, ce* source)
+    internal static unsafe CStringT* Assign(CStringT* target, CStringT* source)
     {
         sbyte* text = (sbyte*) *(int*) source;
         int length = Module1.lstrlenA(text);
         sbyte* copy = text == null ? null : (sbyte*) Module1.@new((uint) length + 1U);
         if (copy != null)
             Buffer.MemoryCopy(text, copy, length, length);
-        Module1.oon((void*) *(int*) target);
+        Module1.deleteArray((void*) *(int*) target);
         *(int*) target = (int) copy;
         return target;
     }
@@ -220,9 +220,9 @@ internal partial class Module1
     /// <summary>
     /// ShowWindow: returns whether the window was visible.
     /// </summary>
-    internal static unsafe int oog(CWnd* wnd, int nCmdShow)
+    internal static unsafe int ShowWindow(CWnd* wnd, int nCmdShow)
     {
-        Wnd window = Module1.W(Module1.kpw(wnd));
+        Wnd window = Module1.W(Module1.GetSafeHwnd(wnd));
         int wasVisible = (int) (window.style >> 28 & 1U);
         window.style = nCmdShow == 0 ? window.style & ~0x10000000U : window.style | 0x10000000U;
         return wasVisible;
@@ -231,9 +231,9 @@ internal partial class Module1
     /// <summary>
     /// ModifyStyle.
     /// </summary>
-    internal static unsafe int ouy(CWnd* wnd, uint dwRemove, uint dwAdd, uint nFlags)
+    internal static unsafe int ModifyStyle(CWnd* wnd, uint dwRemove, uint dwAdd, uint nFlags)
     {
-        Wnd window = Module1.W(Module1.kpw(wnd));
+        Wnd window = Module1.W(Module1.GetSafeHwnd(wnd));
         window.style = window.style & ~dwRemove | dwAdd;
         return 1;
     }
@@ -241,14 +241,14 @@ internal partial class Module1
     /// <summary>
     /// DestroyWindow: WM_DESTROY goes through the message map, then the children go too.
     /// </summary>
-    internal static unsafe int osw(CWnd* wnd)
+    internal static unsafe int DestroyWindow(CWnd* wnd)
     {
-        Wnd window = Module1.W(Module1.kpw(wnd));
+        Wnd window = Module1.W(Module1.GetSafeHwnd(wnd));
         if (window == null)
             return 0;
         Module1.SendMessageA((HWND__*) window.handle, 2U, 0U, 0);
         foreach (Wnd child in window.children.ToArray())
-            Module1.osw(child.obj);
+            Module1.DestroyWindow(child.obj);
         Module1.windows.Remove(window.handle);
         Module1.openDialogs.Remove(window);
         window.parent?.children.Remove(window);
@@ -261,16 +261,16 @@ internal partial class Module1
     /// <summary>
     /// CListCtrl::GetHeaderCtrl.
     /// </summary>
-    internal static unsafe CHeaderCtrl* oos(CListCtrl* list)
+    internal static unsafe CHeaderCtrl* GetHeaderCtrl(CListCtrl* list)
     {
-        Wnd header = Module1.W(Module1.kpw((CWnd*) list)).children.Find(c => c.kind == "header");
+        Wnd header = Module1.W(Module1.GetSafeHwnd((CWnd*) list)).children.Find(c => c.kind == "header");
         return header == null ? null : (CHeaderCtrl*) header.obj;
     }
 
     /// <summary>
     /// SubclassWindow: the object takes the window over and its PreSubclassWindow runs.
     /// </summary>
-    internal static unsafe int ovt(CWnd* wnd, HWND__* hWnd)
+    internal static unsafe int SubclassWindow(CWnd* wnd, HWND__* hWnd)
     {
         Wnd window = Module1.W(hWnd);
         if (window == null)
@@ -285,14 +285,14 @@ internal partial class Module1
     /// <summary>
     /// CListCtrl::GetItemData: the row's lParam.
     /// </summary>
-    internal static unsafe ItemData* ovr(CListCtrl* list, int nItem) => (ItemData*) Module1.W(Module1.kpw((CWnd*) list)).rows[nItem].data;
+    internal static unsafe ItemData* GetItemData(CListCtrl* list, int nItem) => (ItemData*) Module1.W(Module1.GetSafeHwnd((CWnd*) list)).rows[nItem].data;
 
     /// <summary>
     /// CListCtrl::SetItem: mask 1 (LVIF_TEXT) sets the text, mask 4 (LVIF_PARAM) the lParam.
     /// </summary>
-    internal static unsafe int ovq(CListCtrl* list, int nItem, int nSubItem, uint nMask, int lpszItem, int nImage, uint nState, uint nStateMask, int lParam)
+    internal static unsafe int SetItem(CListCtrl* list, int nItem, int nSubItem, uint nMask, int lpszItem, int nImage, uint nState, uint nStateMask, int lParam)
     {
-        Wnd window = Module1.W(Module1.kpw((CWnd*) list));
+        Wnd window = Module1.W(Module1.GetSafeHwnd((CWnd*) list));
         if (nItem < 0 || nItem >= window.rows.Count)
             return 0;
         (string text, int data) row = window.rows[nItem];
@@ -305,7 +305,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int ksj(CListCtrl* list, uint nMask, int nItem, sbyte* lpszItem, uint nState, uint nStateMask, int nImage, int lParam)
     {
-        Wnd window = Module1.W(Module1.kpw((CWnd*) list));
+        Wnd window = Module1.W(Module1.GetSafeHwnd((CWnd*) list));
         nItem = Math.Clamp(nItem, 0, window.rows.Count);
         window.rows.Insert(nItem, ((nMask & 1U) != 0 ? Module1.Text((int) lpszItem) : "", (nMask & 4U) != 0 ? lParam : 0));
         return nItem;
@@ -314,5 +314,5 @@ internal partial class Module1
     /// <summary>
     /// CDialog::OnCancel: ends the dialog with IDCANCEL.
     /// </summary>
-    internal static unsafe void oow(CDialog* dialog) => Module1.EndDialog(Module1.W(Module1.kpw((CWnd*) dialog)), 2);
+    internal static unsafe void OnCancel(CDialog* dialog) => Module1.EndDialog(Module1.W(Module1.GetSafeHwnd((CWnd*) dialog)), 2);
 }

@@ -116,7 +116,7 @@ internal partial class Module1
                 Module1.EndDialog(wnd, 2);
                 return 0;
             case 16:
-                return Module1.osw(wnd.obj);
+                return Module1.DestroyWindow(wnd.obj);
         }
         return 0;
     }

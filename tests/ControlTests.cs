@@ -16,10 +16,10 @@ public unsafe class ControlTests
         Assert.Equal(40, Module1.kqh(progress));
         Assert.Equal((50, 50, 200, 10), (Field(progress, 144), bar.position, bar.upper, bar.step));
         Module1.kqe(progress);
-        Assert.Equal(0, Module1.IsWindowVisible(Module1.kpw((CWnd*) progress)));
+        Assert.Equal(0, Module1.IsWindowVisible(Module1.GetSafeHwnd((CWnd*) progress)));
         Module1.kqf(progress);
-        Assert.Equal(1, Module1.IsWindowVisible(Module1.kpw((CWnd*) progress)));
-        Module1.osw((CWnd*) progress);
+        Assert.Equal(1, Module1.IsWindowVisible(Module1.GetSafeHwnd((CWnd*) progress)));
+        Module1.DestroyWindow((CWnd*) progress);
         Module1.kqg(progress, 5, 6, 7);
         Assert.Equal((50, 200, 10), (Module1.kqh(progress), Field(progress, 156), Field(progress, 152)));
     }
@@ -29,7 +29,7 @@ public unsafe class ControlTests
     {
         PayrollYear* parent = Module1.NewPayrollYear();
         CProgressWnd* progress = Module1.NewProgressWnd((CWnd*) parent);
-        HWND__* hWnd = Module1.kpw((CWnd*) progress);
+        HWND__* hWnd = Module1.GetSafeHwnd((CWnd*) progress);
         Module1.GoModal(progress);
         Assert.False(ScreenTests.Screen(parent).enabled);
         Module1.SendMessageA(hWnd, 0x111U, 10U, 0);
@@ -39,16 +39,16 @@ public unsafe class ControlTests
         Module1.kqn(progress);
         Assert.True(ScreenTests.Screen(parent).enabled);
         Assert.Equal(0, Field(progress, 136));
-        Module1.oox((CWnd*) parent, 0);
+        Module1.EnableWindow((CWnd*) parent, 0);
         Module1.kqn(progress);
         Assert.False(ScreenTests.Screen(parent).enabled);
-        Module1.osw((CWnd*) parent);
+        Module1.DestroyWindow((CWnd*) parent);
     }
 
     private static CSortListCtrl* List(out sbyte** row)
     {
         CSortListCtrl* list = Module1.NewSortListCtrl();
-        Module1.ovt((CWnd*) list, Module1.Create(null, null, 0, "listview", "", 200, 100));
+        Module1.SubclassWindow((CWnd*) list, Module1.Create(null, null, 0, "listview", "", 200, 100));
         *(int*) ((IntPtr) list + 264) = 2;
         row = null;
         for (int i = 0; i < 3; i++)
@@ -66,17 +66,17 @@ public unsafe class ControlTests
     public void SortListReleasesItsRows()
     {
         CSortListCtrl* list = List(out sbyte** row);
-        Wnd wnd = Module1.W(Module1.kpw((CWnd*) list));
+        Wnd wnd = Module1.W(Module1.GetSafeHwnd((CWnd*) list));
         Assert.Equal("Smith", wnd.rows[2].text);
-        Assert.True(Module1.ovr((CListCtrl*) list, 2) is var data && *(int*) data == (int) row);
+        Assert.True(Module1.GetItemData((CListCtrl*) list, 2) is var data && *(int*) data == (int) row);
         void* name = row[1];
         Module1.ksr(list);
         Assert.Empty(wnd.rows);
         Assert.False(Module1.IsLive(row) || Module1.IsLive(name));
-        Module1.osw((CWnd*) list);
+        Module1.DestroyWindow((CWnd*) list);
         list = List(out row);
-        Assert.True(Module1.kpw((CWnd*) ((IntPtr) list + 128)) == (HWND__*) Module1.W(Module1.kpw((CWnd*) list)).children[0].handle);
-        Module1.osw((CWnd*) list);
+        Assert.True(Module1.GetSafeHwnd((CWnd*) ((IntPtr) list + 128)) == (HWND__*) Module1.W(Module1.GetSafeHwnd((CWnd*) list)).children[0].handle);
+        Module1.DestroyWindow((CWnd*) list);
         Assert.False(Module1.IsLive(row));
     }
 }

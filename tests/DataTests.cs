@@ -161,6 +161,6 @@ public unsafe class DataTests
         Assert.Equal((4294967294U, 42), (u, i));
         IntPtr end = (IntPtr) (data + 8);
         Assert.Throws<System.IO.EndOfStreamException>(() => { CArchive a = new CArchive { m_lpBufCur = (byte*) end, m_lpBufMax = (byte*) end }; int x; Module1.kjn(&a, &x); });
-        Assert.True(Module1.kpw(null) == null);
+        Assert.True(Module1.GetSafeHwnd(null) == null);
     }
 }

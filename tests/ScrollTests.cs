@@ -21,7 +21,7 @@ public unsafe class ScrollTests
             Scroll(wnd, $"size {width / 2} {height / 2}");
             Assert.Equal((0, height / 20), Scroll(wnd, "vscroll 1"));
             Assert.Equal((width / 20, height / 20), Scroll(wnd, "hscroll 1"));
-            Module1.osw(screen);
+            Module1.DestroyWindow(screen);
         }
     }
 
@@ -44,6 +44,6 @@ public unsafe class ScrollTests
         Assert.Equal((0, 320), Scroll(wnd, "hscroll 1"));
         Assert.Equal((0, 0), Scroll(wnd, "size 480 640"));
         Assert.Equal((0, 0), Scroll(wnd, "vscroll 1"));
-        Module1.osw((CWnd*) payee);
+        Module1.DestroyWindow((CWnd*) payee);
     }
 }
