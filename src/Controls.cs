@@ -172,13 +172,13 @@ internal partial class Module1
         return list;
     }
 
-    internal static unsafe void hwg(ob* allocator, np* _Ptr) => Module1.delete((void*) _Ptr, 200U);
+    internal static unsafe void Deallocate(YTDAllocator* allocator, YTDNode* _Ptr) => Module1.delete((void*) _Ptr, 200U);
 
-    internal static unsafe void kjq(CPayers* payers)
+    internal static unsafe void Destruct(CPayers* payers)
     {
     }
 
-    internal static unsafe void oja(YTDObject* ytd)
+    internal static unsafe void Destruct(YTDObject* ytd)
     {
     }
 }

@@ -130,12 +130,12 @@ internal partial class Module1
     /// The archive overload works on int, so the same 32 bits are reinterpreted. A uint above
     /// int.MaxValue goes through as a negative int.
     /// </summary>
-    internal static unsafe CArchive* kjn(CArchive* archive, uint* u) => Module1.kjn(archive, (int*) u);
+    internal static unsafe CArchive* Read(CArchive* archive, uint* u) => Module1.Read(archive, (int*) u);
 
     /// <summary>
     /// Only the node pointer is stored. The list argument is not kept.
     /// </summary>
-    internal static unsafe zr* kju(zr* iterator, zo* _Pnode, zp* _Plist)
+    internal static unsafe PayersIterator* Construct(PayersIterator* iterator, PayersNode* _Pnode, zp* _Plist)
     {
         *(int*) iterator = (int) _Pnode;
         return iterator;
@@ -146,10 +146,10 @@ internal partial class Module1
     /// off the head at offset 4. A nonzero byte at offset 13 ends the descent. The key sits at 16,
     /// the left link at 0 and the right link at 8.
     /// </summary>
-    internal static unsafe zo* kjw(zm* tree, int* _Keyval)
+    internal static unsafe PayersNode* LowerBound(PayersTree* tree, int* _Keyval)
     {
-        zo* pNode = (zo*) *(int*) tree;
-        zo* pCurrent = (zo*) *(int*) ((IntPtr) (void*) pNode + 4);
+        PayersNode* pNode = (PayersNode*) *(int*) tree;
+        PayersNode* pCurrent = (PayersNode*) *(int*) ((IntPtr) (void*) pNode + 4);
         if (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0)
         {
             int key = *_Keyval;
@@ -160,12 +160,12 @@ internal partial class Module1
                 // key. When every key is smaller, or the tree is empty, the head node comes back.
                 if (*(int*) ((IntPtr) (void*) pCurrent + 16) < key)
                 {
-                    pCurrent = (zo*) *(int*) ((IntPtr) (void*) pCurrent + 8);
+                    pCurrent = (PayersNode*) *(int*) ((IntPtr) (void*) pCurrent + 8);
                 }
                 else
                 {
                     pNode = pCurrent;
-                    pCurrent = (zo*) *(int*) pCurrent;
+                    pCurrent = (PayersNode*) *(int*) pCurrent;
                 }
             }
             while (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0);
@@ -173,17 +173,17 @@ internal partial class Module1
         return pNode;
     }
 
-    internal static unsafe void kjz(zq* container, zo* _Pnode) => Module1.kkh((zt*) container, _Pnode);
+    internal static unsafe void ReleaseNode(zq* container, PayersNode* _Pnode) => Module1.Deallocate((PayersAllocator*) container, _Pnode);
 
     /// <summary>
-    /// The value stored after the key, at node offset 20, is destroyed before kkh releases the
+    /// The value stored after the key, at node offset 20, is destroyed before Deallocate releases the
     /// node. Reversing the order would read freed memory.
     /// </summary>
-    internal static unsafe void kkb(zm* tree, zo* _Newnode)
+    internal static unsafe void DestroyNode(PayersTree* tree, PayersNode* _Newnode)
     {
-        zl* zlPtr = (zl*) ((IntPtr) _Newnode + 16);
-        Module1.kjq((CPayers*) ((IntPtr) (void*) zlPtr + 4));
-        Module1.kkh((zt*) tree, _Newnode);
+        PayersPair* pair = (PayersPair*) ((IntPtr) _Newnode + 16);
+        Module1.Destruct((CPayers*) ((IntPtr) (void*) pair + 4));
+        Module1.Deallocate((PayersAllocator*) tree, _Newnode);
     }
 
     /// <summary>
@@ -192,7 +192,7 @@ internal partial class Module1
     /// small size. Requests of 4096 bytes or more go to _Allocate_manually_vector_aligned and smaller ones to new. A count of
     /// zero returns null without allocating.
     /// </summary>
-    internal static unsafe zo* kkd(zt* allocator, uint _Count)
+    internal static unsafe PayersNode* Allocate(PayersAllocator* allocator, uint _Count)
     {
         uint size = _Count * 100U;
         void* memory;
@@ -204,13 +204,13 @@ internal partial class Module1
             memory = Module1.@new(size);
         else
             memory = null;
-        return (zo*) memory;
+        return (PayersNode*) memory;
     }
 
     /// <summary>
-    /// The size 100 must match the node size used in kkd.
+    /// The size 100 must match the node size used in Allocate.
     /// </summary>
-    internal static unsafe void kkh(zt* _Al, zo* _Ptr)
+    internal static unsafe void Deallocate(PayersAllocator* _Al, PayersNode* _Ptr)
     {
         Module1.delete((void*) _Ptr, 100U);
     }
@@ -305,7 +305,7 @@ internal partial class Module1
         Module1.krj(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nType, cx, cy);
     }
 
-    internal static unsafe CArchive* oyb(CArchive* archive, int* i) => Module1.kjn(archive, i);
+    internal static unsafe CArchive* ReadInt(CArchive* archive, int* i) => Module1.Read(archive, i);
 
     internal static unsafe CRuntimeClass* klo() => Module1.MenuBaseClass();
 
@@ -348,20 +348,20 @@ internal partial class Module1
         Module1.krj(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nType, cx, cy);
     }
 
-    internal static unsafe rn* knh(rn* value)
+    internal static unsafe rn* Construct(rn* value)
     {
         *(int*) value = 0;
         return value;
     }
 
     /// <summary>
-    /// Same lower-bound search as kjw over the np node type. It returns the first node whose key is
+    /// Same lower-bound search as the PayersTree overload, over YTDNode nodes. It returns the first node whose key is
     /// not less than the key, or the head when there is none.
     /// </summary>
-    internal static unsafe np* knm(mp* tree, int* _Keyval)
+    internal static unsafe YTDNode* LowerBound(YTDTree* tree, int* _Keyval)
     {
-        np* pNode = (np*) *(int*) tree;
-        np* pCurrent = (np*) *(int*) ((IntPtr) (void*) pNode + 4);
+        YTDNode* pNode = (YTDNode*) *(int*) tree;
+        YTDNode* pCurrent = (YTDNode*) *(int*) ((IntPtr) (void*) pNode + 4);
         if (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0)
         {
             int key = *_Keyval;
@@ -369,12 +369,12 @@ internal partial class Module1
             {
                 if (*(int*) ((IntPtr) (void*) pCurrent + 16) < key)
                 {
-                    pCurrent = (np*) *(int*) ((IntPtr) (void*) pCurrent + 8);
+                    pCurrent = (YTDNode*) *(int*) ((IntPtr) (void*) pCurrent + 8);
                 }
                 else
                 {
                     pNode = pCurrent;
-                    pCurrent = (np*) *(int*) pCurrent;
+                    pCurrent = (YTDNode*) *(int*) pCurrent;
                 }
             }
             while (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0);
@@ -382,24 +382,24 @@ internal partial class Module1
         return pNode;
     }
 
-    internal static unsafe void knq(nq* container, np* _Pnode) => Module1.hwg((ob*) container, _Pnode);
+    internal static unsafe void ReleaseNode(nq* container, YTDNode* _Pnode) => Module1.Deallocate((YTDAllocator*) container, _Pnode);
 
     /// <summary>
-    /// The YTDObject sits 8 bytes after the key, at node offset 24. It is destroyed before hwg
+    /// The YTDObject sits 8 bytes after the key, at node offset 24. It is destroyed before Deallocate
     /// releases the node.
     /// </summary>
-    internal static unsafe void kns(mp* tree, np* _Newnode)
+    internal static unsafe void DestroyNode(YTDTree* tree, YTDNode* _Newnode)
     {
-        ol* olPtr = (ol*) ((IntPtr) _Newnode + 16);
-        Module1.oja((YTDObject*) ((IntPtr) (void*) olPtr + 8));
-        Module1.hwg((ob*) tree, _Newnode);
+        YTDPair* pair = (YTDPair*) ((IntPtr) _Newnode + 16);
+        Module1.Destruct((YTDObject*) ((IntPtr) (void*) pair + 8));
+        Module1.Deallocate((YTDAllocator*) tree, _Newnode);
     }
 
     /// <summary>
     /// Nodes are 200 bytes here. 21474836 is the largest count whose product fits in 32 bits;
-    /// 21474837 × 200 = 4294967400 overflows. The remaining branches behave as in kkd.
+    /// 21474837 × 200 = 4294967400 overflows. The remaining branches behave as in the PayersNode overload.
     /// </summary>
-    internal static unsafe np* knu(ob* allocator, uint _Count)
+    internal static unsafe YTDNode* Allocate(YTDAllocator* allocator, uint _Count)
     {
         uint size = _Count * 200U;
         void* memory;
@@ -411,7 +411,7 @@ internal partial class Module1
             memory = Module1.@new(size);
         else
             memory = null;
-        return (np*) memory;
+        return (YTDNode*) memory;
     }
 
     /// <summary>
@@ -419,7 +419,7 @@ internal partial class Module1
     /// so the target keeps its own first field. The field at 48 goes through Assign, and every other
     /// field is copied as a plain 32-bit value. A field added to prcat needs a line here too.
     /// </summary>
-    internal static unsafe prcat* kod(prcat* target, prcat* cSource)
+    internal static unsafe prcat* Assign(prcat* target, prcat* cSource)
     {
         if ((void*) target == (void*) cSource)
             return target;
@@ -445,16 +445,16 @@ internal partial class Module1
 
     internal static unsafe int kof(prcat* category) => *(int*) ((IntPtr) (void*) category + 12);
 
-    internal static unsafe void koh(Prhst* history)
+    internal static unsafe void Destruct(Prhst* history)
     {
     }
 
     /// <summary>
-    /// Same rules as kod: self-assignment returns unchanged and offset 0 is left alone. Ints sit at
+    /// Same rules as Assign: self-assignment returns unchanged and offset 0 is left alone. Ints sit at
     /// 4 through 60, doubles at 64 through 288, and ints again at 296 and 300. The accessors below
     /// read the same offsets with the same types, so moving a field means changing both places.
     /// </summary>
-    internal static unsafe PrhstNew* kol(PrhstNew* target, PrhstNew* cSource)
+    internal static unsafe PrhstNew* Assign(PrhstNew* target, PrhstNew* cSource)
     {
         if ((void*) target == (void*) cSource)
             return target;
@@ -525,7 +525,7 @@ internal partial class Module1
 
     /// <summary>
     /// The double accessors cover offsets 88 to 272. The doubles at 64, 72, 80, 280 and 288 are
-    /// copied by kol but have no accessor here.
+    /// copied by Assign but have no accessor here.
     /// </summary>
     internal static unsafe double kou(PrhstNew* history) => *(double*) ((IntPtr) (void*) history + 88);
 
@@ -579,7 +579,7 @@ internal partial class Module1
 
     internal static unsafe int kpt(PrhstNew* history) => *(int*) ((IntPtr) (void*) history + 300);
 
-    internal static unsafe CSize* kpu(CSize* size, int initCX, int initCY)
+    internal static unsafe CSize* Construct(CSize* size, int initCX, int initCY)
     {
         *(int*) size = initCX;
         *(int*) ((IntPtr) size + 4) = initCY;
@@ -689,13 +689,13 @@ internal partial class Module1
         return Module1.DestroyWindow((CWnd*) progress);
     }
 
-    internal static unsafe Rijndael* kqs(Rijndael* cipher)
+    internal static unsafe Rijndael* Construct(Rijndael* cipher)
     {
         *(int*) cipher = 1;
         return cipher;
     }
 
-    internal static unsafe void kqt(Rijndael* cipher)
+    internal static unsafe void Destruct(Rijndael* cipher)
     {
     }
 
@@ -705,11 +705,11 @@ internal partial class Module1
 
     internal static unsafe void krj(CScrollHelper* helper, uint nType, int cx, int cy) => Module1.krk(helper);
 
-    internal static unsafe void krm(set1* settings)
+    internal static unsafe void Destruct(set1* settings)
     {
     }
 
-    internal static unsafe CNtpTime* krn(CNtpTime* ntpTime)
+    internal static unsafe CNtpTime* Construct(CNtpTime* ntpTime)
     {
         *(long*) ntpTime = 0L;
         return ntpTime;
@@ -720,7 +720,7 @@ internal partial class Module1
     /// February count as months 10 and 11 of the previous year and any leap day falls last. For
     /// 2000-01-01 (month 10, year 1999, century 19): 306 + 1 + 36159 + 693960 + 1721119 = 2451545.
     /// </summary>
-    internal static int kro(ushort Year, ushort Month, ushort Day)
+    internal static int GetJulianDay(ushort Year, ushort Month, ushort Day)
     {
         int year = (int) Year;
         int month = (int) Month;
@@ -739,10 +739,10 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Inverse of kro: 2451545 gives back 2000-01-01. Months come out March-based with 0 for March,
+    /// Inverse of GetJulianDay: 2451545 gives back 2000-01-01. Months come out March-based with 0 for March,
     /// so 10 and 11 become January and February of the following year.
     /// </summary>
-    internal static unsafe void krp(int JD, ushort* Year, ushort* Month, ushort* Day)
+    internal static unsafe void GetGregorianDate(int JD, ushort* Year, ushort* Month, ushort* Day)
     {
         int dayNumber = JD - 1721119;
         int century = (dayNumber * 4 - 1) / 146097;
@@ -772,7 +772,7 @@ internal partial class Module1
     /// negated, so a later second argument gives a negative result. 2.3283064370807974E-10 is
     /// 2^-32: a difference of 0x1_8000_0000 gives 1 + 0.5 = 1.5.
     /// </summary>
-    internal static unsafe double krq(CNtpTime* ntpTime, CNtpTime* time)
+    internal static unsafe double Subtract(CNtpTime* ntpTime, CNtpTime* time)
     {
         ulong value = (ulong) *(long*) ntpTime;
         ulong other = (ulong) *(long*) time;
@@ -790,7 +790,7 @@ internal partial class Module1
     /// wHour 8, wMinute 10, wSecond 12, wMilliseconds 14. NTP counts from 1900-01-01, whose Julian
     /// Day Number is 2415021, so whole days are added to that.
     /// </summary>
-    internal static unsafe _SYSTEMTIME* krr(CNtpTime* ntpTime, _SYSTEMTIME* systemTime)
+    internal static unsafe _SYSTEMTIME* ToSystemTime(CNtpTime* ntpTime, _SYSTEMTIME* systemTime)
     {
         uint seconds = (uint) (*(long*) ntpTime >> 32);
         uint minutes = seconds / 60U;
@@ -801,7 +801,7 @@ internal partial class Module1
         *(short*) ((IntPtr) systemTime + 8) = (short) ((int) hours - (int) days * 24);
         int JD = (int) days + 2415021;
         *(short*) ((IntPtr) systemTime + 4) = (short) ((JD + 1) % 7);
-        Module1.krp(JD, (ushort*) systemTime, (ushort*) ((IntPtr) systemTime + 2), (ushort*) ((IntPtr) systemTime + 6));
+        Module1.GetGregorianDate(JD, (ushort*) systemTime, (ushort*) ((IntPtr) systemTime + 2), (ushort*) ((IntPtr) systemTime + 6));
         // 2.3283064370807974E-07 is 1000 / 2^32, so the fraction becomes milliseconds rounded to
         // the nearest; 0x80000000 gives 500.
         uint milliseconds = (uint) ((double) (uint) *(long*) ntpTime * 2.3283064370807974E-07 + 0.5);
@@ -813,7 +813,7 @@ internal partial class Module1
     /// Both halves are written big-endian, seconds in the first four bytes and fraction in the next
     /// four, as NTP packets carry them.
     /// </summary>
-    internal static unsafe CNtpTimePacket* krs(CNtpTime* ntpTime, CNtpTimePacket* packet)
+    internal static unsafe CNtpTimePacket* ToPacket(CNtpTime* ntpTime, CNtpTimePacket* packet)
     {
         uint seconds = (uint) (*(long*) ntpTime >> 32);
         *(int*) packet = (int) Module1.htonl(seconds);
@@ -822,7 +822,7 @@ internal partial class Module1
         return packet;
     }
 
-    internal static unsafe void krx(CSNTPClient* client)
+    internal static unsafe void Destruct(CSNTPClient* client)
     {
     }
 

@@ -23,17 +23,17 @@ internal struct CSNTPClient { }
 
 namespace std
 {
-    [StructLayout(LayoutKind.Sequential, Size = 100)] internal struct zo { }
-    [StructLayout(LayoutKind.Sequential, Size = 200)] internal struct np { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct zm { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct mp { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct zr { }
+    [StructLayout(LayoutKind.Sequential, Size = 100)] internal struct PayersNode { }
+    [StructLayout(LayoutKind.Sequential, Size = 200)] internal struct YTDNode { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PayersTree { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct YTDTree { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PayersIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct rn { }
-    internal struct zl { }
-    internal struct ol { }
+    internal struct PayersPair { }
+    internal struct YTDPair { }
     internal struct zp { }
     internal struct zq { }
     internal struct nq { }
-    internal struct zt { }
-    internal struct ob { }
+    internal struct PayersAllocator { }
+    internal struct YTDAllocator { }
 }

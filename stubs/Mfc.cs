@@ -193,7 +193,7 @@ internal partial class Module1
     /// <summary>
     /// Reads 4 little-endian bytes; reading past the end of the data throws.
     /// </summary>
-    internal static unsafe CArchive* kjn(CArchive* archive, int* i)
+    internal static unsafe CArchive* Read(CArchive* archive, int* i)
     {
         if (archive->m_lpBufMax - archive->m_lpBufCur < 4)
             throw new EndOfStreamException("read past the end of the archive");

@@ -11,24 +11,24 @@ public unsafe class DataTests
     [Fact]
     public void JulianDayGoesBothWays()
     {
-        Assert.Equal(2451545, Module1.kro(2000, 1, 1));
+        Assert.Equal(2451545, Module1.GetJulianDay(2000, 1, 1));
         foreach ((ushort y, ushort m, ushort d) in new (ushort, ushort, ushort)[] { (2000, 1, 1), (2000, 2, 29), (1999, 2, 28), (2024, 12, 31) })
         {
             ushort year, month, day;
-            Module1.krp(Module1.kro(y, m, d), &year, &month, &day);
+            Module1.GetGregorianDate(Module1.GetJulianDay(y, m, d), &year, &month, &day);
             Assert.Equal((y, m, d), (year, month, day));
         }
-        Assert.Equal(2, Module1.kro(2000, 3, 1) - Module1.kro(2000, 2, 28));
-        Assert.Equal(1, Module1.kro(2001, 3, 1) - Module1.kro(2001, 2, 28));
-        Assert.Equal(1, Module1.kro(2001, 1, 1) - Module1.kro(2000, 12, 31));
+        Assert.Equal(2, Module1.GetJulianDay(2000, 3, 1) - Module1.GetJulianDay(2000, 2, 28));
+        Assert.Equal(1, Module1.GetJulianDay(2001, 3, 1) - Module1.GetJulianDay(2001, 2, 28));
+        Assert.Equal(1, Module1.GetJulianDay(2001, 1, 1) - Module1.GetJulianDay(2000, 12, 31));
     }
 
     [Fact]
     public void NtpDifferenceIsSigned()
     {
         long a = 0x1_8000_0000L, b = 0;
-        Assert.Equal(1.5, Module1.krq((CNtpTime*) &a, (CNtpTime*) &b), 6);
-        Assert.Equal(-1.5, Module1.krq((CNtpTime*) &b, (CNtpTime*) &a), 6);
+        Assert.Equal(1.5, Module1.Subtract((CNtpTime*) &a, (CNtpTime*) &b), 6);
+        Assert.Equal(-1.5, Module1.Subtract((CNtpTime*) &b, (CNtpTime*) &a), 6);
     }
 
     [Fact]
@@ -37,10 +37,10 @@ public unsafe class DataTests
         // 2000-01-01 13:45:30.5, a Saturday; NTP counts seconds from 1900-01-01.
         long time = (3155673600L + 13 * 3600 + 45 * 60 + 30) << 32 | 0x80000000L;
         short* st = stackalloc short[8];
-        Module1.krr((CNtpTime*) &time, (_SYSTEMTIME*) st);
+        Module1.ToSystemTime((CNtpTime*) &time, (_SYSTEMTIME*) st);
         Assert.Equal(new short[] { 2000, 1, 6, 1, 13, 45, 30, 500 }, new Span<short>(st, 8).ToArray());
         byte* packet = stackalloc byte[8];
-        Module1.krs((CNtpTime*) &time, (CNtpTimePacket*) packet);
+        Module1.ToPacket((CNtpTime*) &time, (CNtpTimePacket*) packet);
         Assert.Equal(new byte[] { 0xBC, 0x18, 0x83, 0x7A, 0x80, 0, 0, 0 }, new Span<byte>(packet, 8).ToArray());
     }
 
@@ -66,7 +66,7 @@ public unsafe class DataTests
     /// </summary>
     private static int Tree(bool wide, params int[] keys)
     {
-        int Node() => wide ? (int) Module1.knu(null, 1U) : (int) Module1.kkd(null, 1U);
+        int Node() => wide ? (int) Module1.Allocate((YTDAllocator*) null, 1U) : (int) Module1.Allocate((PayersAllocator*) null, 1U);
         int head = Node();
         *(byte*) (head + 13) = 1;
         *(int*) (head + 4) = head;
@@ -93,8 +93,8 @@ public unsafe class DataTests
         foreach (bool wide in new[] { false, true })
         {
             int tree = Tree(wide, 10, 20, 30), empty = Tree(wide);
-            int Find(int t, int key) => wide ? *(int*) ((int) Module1.knm((mp*) t, &key) + 16) : *(int*) ((int) Module1.kjw((zm*) t, &key) + 16);
-            int Head(int t, int key) => wide ? (int) Module1.knm((mp*) t, &key) : (int) Module1.kjw((zm*) t, &key);
+            int Find(int t, int key) => wide ? *(int*) ((int) Module1.LowerBound((YTDTree*) t, &key) + 16) : *(int*) ((int) Module1.LowerBound((PayersTree*) t, &key) + 16);
+            int Head(int t, int key) => wide ? (int) Module1.LowerBound((YTDTree*) t, &key) : (int) Module1.LowerBound((PayersTree*) t, &key);
             Assert.Equal(20, Find(tree, 20));
             Assert.Equal(30, Find(tree, 25));
             Assert.Equal(10, Find(tree, 1));
@@ -102,26 +102,26 @@ public unsafe class DataTests
             Assert.Equal(*(int*) empty, Head(empty, 5));
         }
         int iterator;
-        Module1.kju((zr*) &iterator, (zo*) 0x1234, null);
+        Module1.Construct((PayersIterator*) &iterator, (PayersNode*) 0x1234, null);
         Assert.Equal(0x1234, iterator);
     }
 
     [Fact]
     public void NodesAreSizedAndFreed()
     {
-        Assert.True(Module1.kkd(null, 0U) == null && Module1.knu(null, 0U) == null);
-        zo* small = Module1.kkd(null, 40U);
-        np* large = Module1.knu(null, 21U);
+        Assert.True(Module1.Allocate((PayersAllocator*) null, 0U) == null && Module1.Allocate((YTDAllocator*) null, 0U) == null);
+        PayersNode* small = Module1.Allocate((PayersAllocator*) null, 40U);
+        YTDNode* large = Module1.Allocate((YTDAllocator*) null, 21U);
         Assert.True(Module1.IsLive(small) && Module1.IsLive(large));
-        Assert.Throws<OutOfMemoryException>(() => Module1.kkd(null, 42949673U));
-        Assert.Throws<OutOfMemoryException>(() => Module1.knu(null, 21474837U));
-        zo* node = Module1.kkd(null, 1U);
-        Module1.kkb(null, node);
+        Assert.Throws<OutOfMemoryException>(() => Module1.Allocate((PayersAllocator*) null, 42949673U));
+        Assert.Throws<OutOfMemoryException>(() => Module1.Allocate((YTDAllocator*) null, 21474837U));
+        PayersNode* node = Module1.Allocate((PayersAllocator*) null, 1U);
+        Module1.DestroyNode(null, node);
         Assert.False(Module1.IsLive(node));
-        np* wideNode = Module1.knu(null, 1U);
-        Module1.kns(null, wideNode);
+        YTDNode* wideNode = Module1.Allocate((YTDAllocator*) null, 1U);
+        Module1.DestroyNode(null, wideNode);
         Assert.False(Module1.IsLive(wideNode));
-        Assert.Throws<InvalidOperationException>(() => Module1.kkb(null, node));
+        Assert.Throws<InvalidOperationException>(() => Module1.DestroyNode(null, node));
     }
 
     [Fact]
@@ -132,9 +132,9 @@ public unsafe class DataTests
             source[i] = 100 + i;
         source[12] = (int) Module1.Str("Wages");
         target[0] = 7;
-        Assert.True(Module1.kod((prcat*) target, (prcat*) target) == (prcat*) target);
+        Assert.True(Module1.Assign((prcat*) target, (prcat*) target) == (prcat*) target);
         Assert.Equal(0, target[1]);
-        Module1.kod((prcat*) target, (prcat*) source);
+        Module1.Assign((prcat*) target, (prcat*) source);
         Assert.Equal(7, target[0]);
         Assert.Equal(new[] { 101, 111, 113, 115 }, new[] { target[1], target[11], target[13], target[15] });
         Assert.NotEqual(source[12], target[12]);
@@ -145,7 +145,7 @@ public unsafe class DataTests
         *(double*) (history + 288) = 28.8;
         *(int*) (history + 300) = 300;
         *(int*) copy = 9;
-        Module1.kol((PrhstNew*) copy, (PrhstNew*) history);
+        Module1.Assign((PrhstNew*) copy, (PrhstNew*) history);
         Assert.Equal((9, 4, 6.4, 28.8, 300), (*(int*) copy, *(int*) (copy + 4), *(double*) (copy + 64), *(double*) (copy + 288), Module1.kpt((PrhstNew*) copy)));
     }
 
@@ -156,11 +156,11 @@ public unsafe class DataTests
         CArchive archive = new CArchive { m_lpBufCur = data, m_lpBufMax = data + 8 };
         uint u;
         int i;
-        Module1.kjn(&archive, &u);
-        Module1.oyb(&archive, &i);
+        Module1.Read(&archive, &u);
+        Module1.ReadInt(&archive, &i);
         Assert.Equal((4294967294U, 42), (u, i));
         IntPtr end = (IntPtr) (data + 8);
-        Assert.Throws<System.IO.EndOfStreamException>(() => { CArchive a = new CArchive { m_lpBufCur = (byte*) end, m_lpBufMax = (byte*) end }; int x; Module1.kjn(&a, &x); });
+        Assert.Throws<System.IO.EndOfStreamException>(() => { CArchive a = new CArchive { m_lpBufCur = (byte*) end, m_lpBufMax = (byte*) end }; int x; Module1.Read(&a, &x); });
         Assert.True(Module1.GetSafeHwnd(null) == null);
     }
 }
