@@ -355,7 +355,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same lower-bound search as the PayersTree overload, over YTDNode nodes. It returns the first node whose key is
+    /// Same lower-bound search over YTDNode nodes. It returns the first node whose key is
     /// not less than the key, or the head when there is none.
     /// </summary>
     internal static unsafe YTDNode* LowerBound(YTDTree* tree, int* _Keyval)
@@ -397,7 +397,7 @@ internal partial class Module1
 
     /// <summary>
     /// Nodes are 200 bytes here. 21474836 is the largest count whose product fits in 32 bits;
-    /// 21474837 × 200 = 4294967400 overflows. The remaining branches behave as in the PayersNode overload.
+    /// 21474837 × 200 = 4294967400 overflows. The remaining branches behave as for PayersNode.
     /// </summary>
     internal static unsafe YTDNode* Allocate(YTDAllocator* allocator, uint _Count)
     {
