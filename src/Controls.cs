@@ -12,11 +12,11 @@ internal partial class Module1
     internal static unsafe void NewScrollHelper(CWnd* wnd, int offset)
     {
         CScrollHelper* helper = (CScrollHelper*) Module1.@new(28U);
-        Module1.krd(helper);
-        Module1.kre(helper, wnd);
+        Module1.Construct(helper);
+        Module1.AttachWnd(helper, wnd);
         tagRECT rect;
         Module1.GetClientRect(Module1.GetSafeHwnd(wnd), &rect);
-        Module1.krf(helper, rect.right, rect.bottom);
+        Module1.SetDisplaySize(helper, rect.right, rect.bottom);
         *(CScrollHelper**) ((IntPtr) wnd + offset) = helper;
     }
 
@@ -24,24 +24,24 @@ internal partial class Module1
     /// SetDisplaySize. The helper holds the window as an int at 0, then the page size at 4, the display size at
     /// 12 and the scroll position at 20, each as a width and a height.
     /// </summary>
-    internal static unsafe void krf(CScrollHelper* helper, int displayWidth, int displayHeight)
+    internal static unsafe void SetDisplaySize(CScrollHelper* helper, int displayWidth, int displayHeight)
     {
         *(int*) ((IntPtr) helper + 12) = displayWidth;
         *(int*) ((IntPtr) helper + 16) = displayHeight;
-        Module1.krk(helper);
+        Module1.UpdateScrollInfo(helper);
     }
 
-    internal static unsafe void krg(CScrollHelper* helper, uint nSBCode, uint nPos, CScrollBar* pScrollBar) => Module1.krl(helper, 0, nSBCode, nPos);
+    internal static unsafe void OnHScroll(CScrollHelper* helper, uint nSBCode, uint nPos, CScrollBar* pScrollBar) => Module1.OnScroll(helper, 0, nSBCode, nPos);
 
-    internal static unsafe void krh(CScrollHelper* helper, uint nSBCode, uint nPos, CScrollBar* pScrollBar) => Module1.krl(helper, 1, nSBCode, nPos);
+    internal static unsafe void OnVScroll(CScrollHelper* helper, uint nSBCode, uint nPos, CScrollBar* pScrollBar) => Module1.OnScroll(helper, 1, nSBCode, nPos);
 
     /// <summary>
     /// Each 120 of wheel delta scrolls one line, up for a positive delta.
     /// </summary>
-    internal static unsafe int kri(CScrollHelper* helper, uint nFlags, short zDelta, CPoint pt)
+    internal static unsafe int OnMouseWheel(CScrollHelper* helper, uint nFlags, short zDelta, CPoint pt)
     {
         for (int lines = Math.Abs(zDelta / 120); lines > 0; lines--)
-            Module1.krh(helper, zDelta > 0 ? 0U : 1U, 0U, null);
+            Module1.OnVScroll(helper, zDelta > 0 ? 0U : 1U, 0U, null);
         return 1;
     }
 
@@ -49,11 +49,11 @@ internal partial class Module1
     /// Moves one bar (0 horizontal, 1 vertical): SB_LINEUP/SB_LINEDOWN by a tenth of the page, SB_PAGEUP/
     /// SB_PAGEDOWN by a page, SB_THUMBPOSITION/SB_THUMBTRACK to the given position.
     /// </summary>
-    internal static unsafe void krl(CScrollHelper* helper, int nBar, uint nSBCode, uint nPos)
+    internal static unsafe void OnScroll(CScrollHelper* helper, int nBar, uint nSBCode, uint nPos)
     {
         int page = *(int*) ((IntPtr) helper + 4 + 4 * nBar);
         int position = *(int*) ((IntPtr) helper + 20 + 4 * nBar);
-        Module1.krl(helper, nBar, nSBCode switch
+        Module1.ScrollTo(helper, nBar, nSBCode switch
         {
             0U => position - page / 10,
             1U => position + page / 10,
@@ -68,7 +68,7 @@ internal partial class Module1
     /// Sets one bar's position, held between 0 and the display size less the page size; the window's content
     /// moves by the change and the bar follows.
     /// </summary>
-    internal static unsafe void krl(CScrollHelper* helper, int nBar, int position)
+    internal static unsafe void ScrollTo(CScrollHelper* helper, int nBar, int position)
     {
         if (*(int*) helper == 0)
             return;
@@ -88,7 +88,7 @@ internal partial class Module1
     /// UpdateScrollInfo: the page is the window's client area. Where the display is larger than the page the
     /// bar spans the display with the page as its page; else the position returns to 0.
     /// </summary>
-    internal static unsafe void krk(CScrollHelper* helper)
+    internal static unsafe void UpdateScrollInfo(CScrollHelper* helper)
     {
         if (*(int*) helper == 0)
             return;
@@ -103,12 +103,12 @@ internal partial class Module1
             int display = *(int*) ((IntPtr) helper + 12 + 4 * nBar);
             tagSCROLLINFO info = new tagSCROLLINFO { cbSize = 28U, fMask = 3U, nMax = display > page ? display - 1 : 0, nPage = (uint) page };
             Module1.SetScrollInfo(hWnd, nBar, &info, 1);
-            Module1.krl(helper, nBar, *(int*) ((IntPtr) helper + 20 + 4 * nBar));
+            Module1.ScrollTo(helper, nBar, *(int*) ((IntPtr) helper + 20 + 4 * nBar));
         }
     }
 
-    internal static unsafe AFX_MSGMAP* kqk() => progressMap != null ? progressMap : (progressMap = Module1.MsgMap(
-        Module1.ON_BN_CLICKED(10U, (delegate*<CProgressWnd*, void>) &Module1.kqm)));
+    internal static unsafe AFX_MSGMAP* CProgressWndMessageMap() => progressMap != null ? progressMap : (progressMap = Module1.MsgMap(
+        Module1.ON_BN_CLICKED(10U, (delegate*<CProgressWnd*, void>) &Module1.OnCancel)));
 
     /// <summary>
     /// Creates the progress popup with its bar at 296 and the cancel button (IDC_CANCEL, 10), keeps the parent
@@ -117,12 +117,12 @@ internal partial class Module1
     internal static unsafe CProgressWnd* NewProgressWnd(CWnd* parent)
     {
         CProgressWnd* progress = (CProgressWnd*) Module1.@new(424U);
-        Module1.Vtbl((CWnd*) progress, (delegate*<CProgressWnd*, AFX_MSGMAP*>) &Module1.kqj, null, null);
+        Module1.Vtbl((CWnd*) progress, (delegate*<CProgressWnd*, AFX_MSGMAP*>) &Module1.GetMessageMap, null, null);
         HWND__* hWnd = Module1.Create((CWnd*) progress, null, 0, "popup", "Progress", 320, 80);
         Module1.Create((CWnd*) ((IntPtr) progress + 296), hWnd, 0, "progress", "", 0, 0);
         Module1.Create(null, hWnd, 10, "button", "Cancel", 0, 0);
         *(int*) ((IntPtr) progress + 128) = (int) parent;
-        Module1.kqg(progress, 0, 100, 1);
+        Module1.SetRange(progress, 0, 100, 1);
         return progress;
     }
 
@@ -142,11 +142,11 @@ internal partial class Module1
     /// SetPos: shows the window, keeps the position at 144, moves the bar and returns the old position. With no
     /// window the position at 144 comes back.
     /// </summary>
-    internal static unsafe int kqi(CProgressWnd* progress, int nPos)
+    internal static unsafe int SetPos(CProgressWnd* progress, int nPos)
     {
         if (Module1.IsWindow(Module1.GetSafeHwnd((CWnd*) progress)) == 0)
             return *(int*) ((IntPtr) progress + 144);
-        Module1.kqf(progress);
+        Module1.Show(progress);
         *(int*) ((IntPtr) progress + 144) = nPos;
         return Module1.SendMessageA(*(HWND__**) ((IntPtr) progress + 328), 1026U, (uint) nPos, 0);
     }
@@ -154,7 +154,7 @@ internal partial class Module1
     /// <summary>
     /// Saves the window's left and top in the profile.
     /// </summary>
-    internal static unsafe void kqq(CProgressWnd* progress)
+    internal static unsafe void SaveSettings(CProgressWnd* progress)
     {
         tagRECT rect;
         Module1.GetWindowRect(Module1.GetSafeHwnd((CWnd*) progress), &rect);
@@ -162,13 +162,13 @@ internal partial class Module1
         Module1.WriteProfileInt("Settings", "ProgressY", rect.top);
     }
 
-    internal static unsafe AFX_MSGMAP* kso() => sortListMap != null ? sortListMap : (sortListMap = Module1.MsgMap(
-        Module1.ON_WM_DESTROY((delegate*<CSortListCtrl*, void>) &Module1.ksw)));
+    internal static unsafe AFX_MSGMAP* CSortListCtrlMessageMap() => sortListMap != null ? sortListMap : (sortListMap = Module1.MsgMap(
+        Module1.ON_WM_DESTROY((delegate*<CSortListCtrl*, void>) &Module1.OnDestroy)));
 
     internal static unsafe CSortListCtrl* NewSortListCtrl()
     {
         CSortListCtrl* list = (CSortListCtrl*) Module1.@new(268U);
-        Module1.Vtbl((CWnd*) list, (delegate*<CSortListCtrl*, AFX_MSGMAP*>) &Module1.ksn, null, (delegate*<CSortListCtrl*, void>) &Module1.ksp);
+        Module1.Vtbl((CWnd*) list, (delegate*<CSortListCtrl*, AFX_MSGMAP*>) &Module1.GetMessageMap, null, (delegate*<CSortListCtrl*, void>) &Module1.PreSubclassWindow);
         return list;
     }
 

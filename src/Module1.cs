@@ -10,7 +10,7 @@ internal partial class Module1
     /// a result of 0 or 1 is passed on as the new state. Any other result, such as the
     /// indeterminate state 2, leaves 1058 as it is.
     /// </summary>
-    internal static unsafe void kga(CPayee* payee)
+    internal static unsafe void OnBnClicked1066(CPayee* payee)
     {
         int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1066) + 32), 240U, 0U, 0);
         if (state == 0)
@@ -20,9 +20,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same pattern as kga, with control 1065 driving control 1056.
+    /// Same pattern as OnBnClicked1066, with control 1065 driving control 1056.
     /// </summary>
-    internal static unsafe void kgb(CPayee* payee)
+    internal static unsafe void OnBnClicked1065(CPayee* payee)
     {
         int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1065) + 32), 240U, 0U, 0);
         if (state == 0)
@@ -32,9 +32,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same pattern as kga, with control 1067 driving control 1100.
+    /// Same pattern as OnBnClicked1066, with control 1067 driving control 1100.
     /// </summary>
-    internal static unsafe void kgc(CPayee* payee)
+    internal static unsafe void OnBnClicked1067(CPayee* payee)
     {
         int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1067) + 32), 240U, 0U, 0);
         if (state == 0)
@@ -48,41 +48,41 @@ internal partial class Module1
     /// offset 7312 of the payee. That pointer must be set before the first scroll or size message
     /// arrives.
     /// </summary>
-    internal static unsafe void kgd(
+    internal static unsafe void OnHScroll(
       CPayee* payee,
       uint nSBCode,
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.krg(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nSBCode, nPos, pScrollBar);
+        Module1.OnHScroll(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nSBCode, nPos, pScrollBar);
     }
 
-    internal static unsafe void kge(
+    internal static unsafe void OnVScroll(
       CPayee* payee,
       uint nSBCode,
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.krh(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nSBCode, nPos, pScrollBar);
+        Module1.OnVScroll(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nSBCode, nPos, pScrollBar);
     }
 
-    internal static unsafe int kgf(CPayee* payee, uint nFlags, short zDelta, CPoint pt) =>
-        Module1.kri(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nFlags, zDelta, pt);
+    internal static unsafe int OnMouseWheel(CPayee* payee, uint nFlags, short zDelta, CPoint pt) =>
+        Module1.OnMouseWheel(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nFlags, zDelta, pt);
 
     /// <summary>
-    /// Default runs on the window before the helper is told about the new size. krj ignores the type
-    /// and size arguments and only calls krk.
+    /// Default runs on the window before the helper is told about the new size. The helper's OnSize ignores the type
+    /// and size arguments and only calls UpdateScrollInfo.
     /// </summary>
-    internal static unsafe void kgg(CPayee* payee, uint nType, int cx, int cy)
+    internal static unsafe void OnSize(CPayee* payee, uint nType, int cx, int cy)
     {
         Module1.Default((CWnd*) payee);
-        Module1.krj(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nType, cx, cy);
+        Module1.OnSize(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nType, cx, cy);
     }
 
     /// <summary>
-    /// Same pattern as kga, with control 1348 driving control 1273.
+    /// Same pattern as OnBnClicked1066, with control 1348 driving control 1273.
     /// </summary>
-    internal static unsafe void kgi(CPayee* payee)
+    internal static unsafe void OnBnClicked1348(CPayee* payee)
     {
         int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1348) + 32), 240U, 0U, 0);
         if (state == 0)
@@ -92,9 +92,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same pattern as kga, with control 1349 driving control 1274.
+    /// Same pattern as OnBnClicked1066, with control 1349 driving control 1274.
     /// </summary>
-    internal static unsafe void kgj(CPayee* payee)
+    internal static unsafe void OnBnClicked1349(CPayee* payee)
     {
         int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1349) + 32), 240U, 0U, 0);
         if (state == 0)
@@ -104,9 +104,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same pattern as kga, with control 1350 driving control 1275.
+    /// Same pattern as OnBnClicked1066, with control 1350 driving control 1275.
     /// </summary>
-    internal static unsafe void kgk(CPayee* payee)
+    internal static unsafe void OnBnClicked1350(CPayee* payee)
     {
         int state = Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) payee, 1350) + 32), 240U, 0U, 0);
         if (state == 0)
@@ -115,16 +115,16 @@ internal partial class Module1
             Module1.EnableWindow(Module1.GetDlgItem((CWnd*) payee, 1275), 1);
     }
 
-    internal static unsafe CRuntimeClass* kix() => Module1.CDialogClass();
+    internal static unsafe CRuntimeClass* CPayer3BaseClass() => Module1.CDialogClass();
 
-    internal static unsafe void kjc(CPayer3* payer, CDataExchange* pDX)
+    internal static unsafe void DoDataExchange(CPayer3* payer, CDataExchange* pDX)
     {
         Module1.DDX_CBString(pDX, 1051, (CStringT*) ((IntPtr) (void*) payer + 208));
         Module1.DDX_Control(pDX, 1018, (CWnd*) ((IntPtr) (void*) payer + 216));
         Module1.DDX_Control(pDX, 1019, (CWnd*) ((IntPtr) (void*) payer + 344));
     }
 
-    internal static unsafe AFX_MSGMAP* kjd(CPayer3* payer) => Module1.kje();
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CPayer3* payer) => Module1.CPayer3MessageMap();
 
     /// <summary>
     /// The archive overload works on int, so the same 32 bits are reinterpreted. A uint above
@@ -215,20 +215,20 @@ internal partial class Module1
         Module1.delete((void*) _Ptr, 100U);
     }
 
-    internal static unsafe CRuntimeClass* kkk() => Module1.CDialogClass();
+    internal static unsafe CRuntimeClass* PayrollYearBaseClass() => Module1.CDialogClass();
 
-    internal static unsafe void kkp(PayrollYear* dialog, CDataExchange* pDX)
+    internal static unsafe void DoDataExchange(PayrollYear* dialog, CDataExchange* pDX)
     {
     }
 
-    internal static unsafe AFX_MSGMAP* kkq(PayrollYear* dialog) => Module1.kkr();
+    internal static unsafe AFX_MSGMAP* GetMessageMap(PayrollYear* dialog) => Module1.PayrollYearMessageMap();
 
     /// <summary>
     /// Controls 1049 and 1050 act as a pair. When 1049 reads as checked (BM_GETCHECK returns 1),
     /// 1050 is cleared with BM_SETCHECK (241) and choice 2 is recorded. Any other state returns
     /// without touching the choice.
     /// </summary>
-    internal static unsafe void kks(PayrollYear* dialog)
+    internal static unsafe void OnBnClicked1049(PayrollYear* dialog)
     {
         CWnd* checkedButton = Module1.GetDlgItem((CWnd*) dialog, 1049);
         CWnd* otherButton = Module1.GetDlgItem((CWnd*) dialog, 1050);
@@ -239,9 +239,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Mirror of kks: a checked 1050 clears 1049 and records choice 3.
+    /// Mirror of OnBnClicked1049: a checked 1050 clears 1049 and records choice 3.
     /// </summary>
-    internal static unsafe void kkt(PayrollYear* dialog)
+    internal static unsafe void OnBnClicked1050(PayrollYear* dialog)
     {
         CWnd* otherButton = Module1.GetDlgItem((CWnd*) dialog, 1049);
         if (Module1.SendMessageA(*(HWND__**) ((IntPtr) Module1.GetDlgItem((CWnd*) dialog, 1050) + 32), 240U, 0U, 0) != 1)
@@ -251,101 +251,101 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Both handlers record choice 1 before OnCancel runs. The value is therefore already set for
+    /// Both handlers record choice 1 before CDialog's OnCancel runs. The value is therefore already set for
     /// anything that reads PayrollYearUserChoice afterwards.
     /// </summary>
-    internal static unsafe void kkw(PayrollYear* dialog)
+    internal static unsafe void OnCancel(PayrollYear* dialog)
     {
         Module1.PayrollYearUserChoice = 1;
         Module1.OnCancel((CDialog*) dialog);
     }
 
-    internal static unsafe void kkx(PayrollYear* dialog)
+    internal static unsafe void OnClose(PayrollYear* dialog)
     {
         Module1.PayrollYearUserChoice = 1;
         Module1.OnCancel((CDialog*) dialog);
     }
 
-    internal static unsafe CRuntimeClass* kkz() => Module1.CDialogClass();
+    internal static unsafe CRuntimeClass* PDSHowToBaseClass() => Module1.CDialogClass();
 
-    internal static unsafe void kle(PDSHowTo* dialog, CDataExchange* pDX)
+    internal static unsafe void DoDataExchange(PDSHowTo* dialog, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 2, (CWnd*) ((IntPtr) (void*) dialog + 208));
         Module1.DDX_Control(pDX, 1325, (CWnd*) ((IntPtr) (void*) dialog + 336));
     }
 
-    internal static unsafe AFX_MSGMAP* klf(PDSHowTo* dialog) => Module1.klg();
+    internal static unsafe AFX_MSGMAP* GetMessageMap(PDSHowTo* dialog) => Module1.PDSHowToMessageMap();
 
     /// <summary>
     /// Same forwarding as the payee handlers, with the helper pointer at offset 464.
     /// </summary>
-    internal static unsafe void kli(
+    internal static unsafe void OnHScroll(
       PDSHowTo* dialog,
       uint nSBCode,
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.krg(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nSBCode, nPos, pScrollBar);
+        Module1.OnHScroll(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nSBCode, nPos, pScrollBar);
     }
 
-    internal static unsafe void klj(
+    internal static unsafe void OnVScroll(
       PDSHowTo* dialog,
       uint nSBCode,
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.krh(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nSBCode, nPos, pScrollBar);
+        Module1.OnVScroll(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nSBCode, nPos, pScrollBar);
     }
 
-    internal static unsafe int klk(PDSHowTo* dialog, uint nFlags, short zDelta, CPoint pt) => Module1.kri(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nFlags, zDelta, pt);
+    internal static unsafe int OnMouseWheel(PDSHowTo* dialog, uint nFlags, short zDelta, CPoint pt) => Module1.OnMouseWheel(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nFlags, zDelta, pt);
 
-    internal static unsafe void kll(PDSHowTo* dialog, uint nType, int cx, int cy)
+    internal static unsafe void OnSize(PDSHowTo* dialog, uint nType, int cx, int cy)
     {
         Module1.Default((CWnd*) dialog);
-        Module1.krj(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nType, cx, cy);
+        Module1.OnSize(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nType, cx, cy);
     }
 
     internal static unsafe CArchive* ReadInt(CArchive* archive, int* i) => Module1.Read(archive, i);
 
-    internal static unsafe CRuntimeClass* klo() => Module1.MenuBaseClass();
+    internal static unsafe CRuntimeClass* PermDataSetMenuBaseClass() => Module1.MenuBaseClass();
 
-    internal static unsafe void klt(PermDataSetMenu* menu, CDataExchange* pDX) => Module1.DDX_Control(pDX, 1025, (CWnd*) ((IntPtr) (void*) menu + 208));
+    internal static unsafe void DoDataExchange(PermDataSetMenu* menu, CDataExchange* pDX) => Module1.DDX_Control(pDX, 1025, (CWnd*) ((IntPtr) (void*) menu + 208));
 
-    internal static unsafe AFX_MSGMAP* klu(PermDataSetMenu* menu) => Module1.klv();
+    internal static unsafe AFX_MSGMAP* GetMessageMap(PermDataSetMenu* menu) => Module1.PermDataSetMenuMessageMap();
 
-    internal static unsafe void kmi(PermDataSetMenu* menu)
+    internal static unsafe void OnBnClicked1025(PermDataSetMenu* menu)
     {
         Module1.m_gintVar07 = 4;
-        Module1.kez(0);
+        Module1.OpenChosenScreen(0);
     }
 
     /// <summary>
     /// This window's helper pointer is at offset 336.
     /// </summary>
-    internal static unsafe void kmx(
+    internal static unsafe void OnHScroll(
       PermDataSetMenu* menu,
       uint nSBCode,
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.krg(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nSBCode, nPos, pScrollBar);
+        Module1.OnHScroll(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nSBCode, nPos, pScrollBar);
     }
 
-    internal static unsafe void kmy(
+    internal static unsafe void OnVScroll(
       PermDataSetMenu* menu,
       uint nSBCode,
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.krh(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nSBCode, nPos, pScrollBar);
+        Module1.OnVScroll(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nSBCode, nPos, pScrollBar);
     }
 
-    internal static unsafe int kmz(PermDataSetMenu* menu, uint nFlags, short zDelta, CPoint pt) => Module1.kri(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nFlags, zDelta, pt);
+    internal static unsafe int OnMouseWheel(PermDataSetMenu* menu, uint nFlags, short zDelta, CPoint pt) => Module1.OnMouseWheel(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nFlags, zDelta, pt);
 
-    internal static unsafe void kna(PermDataSetMenu* menu, uint nType, int cx, int cy)
+    internal static unsafe void OnSize(PermDataSetMenu* menu, uint nType, int cx, int cy)
     {
         Module1.Default((CWnd*) menu);
-        Module1.krj(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nType, cx, cy);
+        Module1.OnSize(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nType, cx, cy);
     }
 
     internal static unsafe rn* Construct(rn* value)
@@ -416,7 +416,7 @@ internal partial class Module1
 
     /// <summary>
     /// Field-by-field assignment that returns at once on self-assignment. Offset 0 is never copied,
-    /// so the target keeps its own first field. The field at 48 goes through Assign, and every other
+    /// so the target keeps its own first field. The field at 48 goes through the CString Assign, and every other
     /// field is copied as a plain 32-bit value. A field added to prcat needs a line here too.
     /// </summary>
     internal static unsafe prcat* Assign(prcat* target, prcat* cSource)
@@ -450,7 +450,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same rules as Assign: self-assignment returns unchanged and offset 0 is left alone. Ints sit at
+    /// Same rules as the prcat Assign: self-assignment returns unchanged and offset 0 is left alone. Ints sit at
     /// 4 through 60, doubles at 64 through 288, and ints again at 296 and 300. The accessors below
     /// read the same offsets with the same types, so moving a field means changing both places.
     /// </summary>
@@ -595,7 +595,7 @@ internal partial class Module1
     /// Acts only on a live, visible window. 268435456 is 0x10000000, the WS_VISIBLE style bit,
     /// handed to ModifyStyle after ShowWindow runs.
     /// </summary>
-    internal static unsafe void kqe(CProgressWnd* progress)
+    internal static unsafe void Hide(CProgressWnd* progress)
     {
         // IsWindow returns 0 for a null handle, so offset 32 is read again only when progress is
         // non-null.
@@ -611,7 +611,7 @@ internal partial class Module1
     /// 1285 = 0x505 = RDW_INVALIDATE | RDW_ERASE | RDW_UPDATENOW | RDW_FRAME repaint frame and
     /// client at once.
     /// </summary>
-    internal static unsafe void kqf(CProgressWnd* progress)
+    internal static unsafe void Show(CProgressWnd* progress)
     {
         if (Module1.IsWindow(progress == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) progress + 32)) == 0 || Module1.IsWindowVisible(*(HWND__**) ((IntPtr) (void*) progress + 32)) != 0)
             return;
@@ -625,7 +625,7 @@ internal partial class Module1
     /// lParam) and 1028 is PBM_SETSTEP. The cached copies keep upper at 156, lower at 160 and step
     /// at 152. With no window nothing is sent or stored, so the cache keeps the previous values.
     /// </summary>
-    internal static unsafe void kqg(CProgressWnd* progress, int nLower, int nUpper, int nStep)
+    internal static unsafe void SetRange(CProgressWnd* progress, int nLower, int nUpper, int nStep)
     {
         if (Module1.IsWindow(progress == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) progress + 32)) == 0)
             return;
@@ -641,27 +641,27 @@ internal partial class Module1
     /// + 10 gives 50. The window is shown first. With no window the current position is returned
     /// unchanged.
     /// </summary>
-    internal static unsafe int kqh(CProgressWnd* progress)
+    internal static unsafe int StepIt(CProgressWnd* progress)
     {
         if (Module1.IsWindow(progress == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) progress + 32)) == 0)
             return *(int*) ((IntPtr) (void*) progress + 144);
-        Module1.kqf(progress);
-        return Module1.kqi(progress, *(int*) ((IntPtr) (void*) progress + 152) + *(int*) ((IntPtr) (void*) progress + 144));
+        Module1.Show(progress);
+        return Module1.SetPos(progress, *(int*) ((IntPtr) (void*) progress + 152) + *(int*) ((IntPtr) (void*) progress + 144));
     }
 
-    internal static unsafe AFX_MSGMAP* kqj(CProgressWnd* progress) => Module1.kqk();
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CProgressWnd* progress) => Module1.CProgressWndMessageMap();
 
     /// <summary>
     /// The flag at 132 is set to 1 and the window hidden. When the flag at 136 is set, WM_CLOSE
     /// (16) is posted, not sent, so the close is handled after this call returns. The main window
     /// is brought forward only when it exists.
     /// </summary>
-    internal static unsafe void kqm(CProgressWnd* progress)
+    internal static unsafe void OnCancel(CProgressWnd* progress)
     {
         if (*(int*) ((IntPtr) (void*) progress + 140) != 0)
-            Module1.kqq(progress);
+            Module1.SaveSettings(progress);
         *(int*) ((IntPtr) (void*) progress + 132) = 1;
-        Module1.kqe(progress);
+        Module1.Hide(progress);
         if (*(int*) ((IntPtr) (void*) progress + 136) != 0)
             Module1.PostMessageA(*(HWND__**) ((IntPtr) (void*) progress + 32), 16U, 0U, 0);
         CWnd* cwnd = Module1.AfxGetMainWnd();
@@ -674,10 +674,10 @@ internal partial class Module1
     /// The flag at 136 is cleared before EnableWindow(parent, 1), so a second call does not repeat that
     /// step. The parent pointer at 128 may be null and is then skipped.
     /// </summary>
-    internal static unsafe int kqn(CProgressWnd* progress)
+    internal static unsafe int DestroyWindow(CProgressWnd* progress)
     {
         if (*(int*) ((IntPtr) (void*) progress + 140) != 0)
-            Module1.kqq(progress);
+            Module1.SaveSettings(progress);
         if (*(int*) ((IntPtr) (void*) progress + 136) != 0)
         {
             *(int*) ((IntPtr) (void*) progress + 136) = 0;
@@ -699,11 +699,11 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe void krd(CScrollHelper* helper) => *(int*) helper = 0;
+    internal static unsafe void Construct(CScrollHelper* helper) => *(int*) helper = 0;
 
-    internal static unsafe void kre(CScrollHelper* helper, CWnd* pWnd) => *(int*) helper = (int) pWnd;
+    internal static unsafe void AttachWnd(CScrollHelper* helper, CWnd* pWnd) => *(int*) helper = (int) pWnd;
 
-    internal static unsafe void krj(CScrollHelper* helper, uint nType, int cx, int cy) => Module1.krk(helper);
+    internal static unsafe void OnSize(CScrollHelper* helper, uint nType, int cx, int cy) => Module1.UpdateScrollInfo(helper);
 
     internal static unsafe void Destruct(set1* settings)
     {
@@ -829,11 +829,11 @@ internal partial class Module1
     /// <summary>
     /// Mask 1 is LVIF_TEXT, so only the text is set and the item gets no data pointer.
     /// </summary>
-    internal static unsafe int ksj(CListCtrl* list, int nItem, sbyte* lpszItem) => Module1.ksj(list, 1U, nItem, lpszItem, 0U, 0U, 0, 0);
+    internal static unsafe int InsertItem(CListCtrl* list, int nItem, sbyte* lpszItem) => Module1.InsertItem(list, 1U, nItem, lpszItem, 0U, 0U, 0, 0);
 
-    internal static unsafe AFX_MSGMAP* ksn(CSortListCtrl* list) => Module1.kso();
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CSortListCtrl* list) => Module1.CSortListCtrlMessageMap();
 
-    internal static unsafe void ksp(CSortListCtrl* list)
+    internal static unsafe void PreSubclassWindow(CSortListCtrl* list)
     {
         Module1.PreSubclassWindow((CWnd*) list);
         CWnd* header = (CWnd*) Module1.GetHeaderCtrl((CListCtrl*) list);
@@ -846,7 +846,7 @@ internal partial class Module1
     /// list stops pointing at released memory. The column count must match the length of the row's
     /// array.
     /// </summary>
-    internal static unsafe void ksq(CSortListCtrl* list, int iItem)
+    internal static unsafe void FreeItemMemory(CSortListCtrl* list, int iItem)
     {
         ItemData* itemData = Module1.GetItemData((CListCtrl*) list, iItem);
         sbyte** texts = *(sbyte***) itemData;
@@ -870,14 +870,14 @@ internal partial class Module1
     /// pointers. The count (4100, LVM_GETITEMCOUNT) is re-read on each pass, and an empty list
     /// skips the loop.
     /// </summary>
-    internal static unsafe int ksr(CSortListCtrl* list)
+    internal static unsafe int DeleteAllItems(CSortListCtrl* list)
     {
         int item = 0;
         if (0 < Module1.SendMessageA(*(HWND__**) ((IntPtr) (void*) list + 32), 4100U, 0U, 0))
         {
             do
             {
-                Module1.ksq(list, item);
+                Module1.FreeItemMemory(list, item);
                 item = item + 1;
             }
             while (item < Module1.SendMessageA(*(HWND__**) ((IntPtr) (void*) list + 32), 4100U, 0U, 0));
@@ -918,16 +918,16 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same per-row cleanup as ksr, followed by OnDestroy instead of deleting the items.
+    /// Same per-row cleanup as DeleteAllItems, followed by OnDestroy instead of deleting the items.
     /// </summary>
-    internal static unsafe void ksw(CSortListCtrl* list)
+    internal static unsafe void OnDestroy(CSortListCtrl* list)
     {
         int item = 0;
         if (0 < Module1.SendMessageA(*(HWND__**) ((IntPtr) (void*) list + 32), 4100U, 0U, 0))
         {
             do
             {
-                Module1.ksq(list, item);
+                Module1.FreeItemMemory(list, item);
                 item = item + 1;
             }
             while (item < Module1.SendMessageA(*(HWND__**) ((IntPtr) (void*) list + 32), 4100U, 0U, 0));
@@ -937,10 +937,10 @@ internal partial class Module1
 
     /// <summary>
     /// Inserts a row whose lParam (mask 4, LVIF_PARAM) points to a new 8-byte ItemData holding
-    /// arrpsz, with its second field zeroed. ksq later hands arrpsz and each of its strings to deleteArray,
+    /// arrpsz, with its second field zeroed. FreeItemMemory later hands arrpsz and each of its strings to deleteArray,
     /// so they must stay valid until that row is cleared.
     /// </summary>
-    internal static unsafe int ksx(CSortListCtrl* list, int iItem, sbyte** arrpsz)
+    internal static unsafe int SetItemData(CSortListCtrl* list, int iItem, sbyte** arrpsz)
     {
         ItemData* pVoid = (ItemData*) Module1.@new(8U);
         bool flag = false;

@@ -303,7 +303,7 @@ internal partial class Module1
     /// <summary>
     /// CListCtrl::InsertItem: returns the new row's index.
     /// </summary>
-    internal static unsafe int ksj(CListCtrl* list, uint nMask, int nItem, sbyte* lpszItem, uint nState, uint nStateMask, int nImage, int lParam)
+    internal static unsafe int InsertItem(CListCtrl* list, uint nMask, int nItem, sbyte* lpszItem, uint nState, uint nStateMask, int nImage, int lParam)
     {
         Wnd window = Module1.W(Module1.GetSafeHwnd((CWnd*) list));
         nItem = Math.Clamp(nItem, 0, window.rows.Count);

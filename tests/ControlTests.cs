@@ -11,17 +11,17 @@ public unsafe class ControlTests
         CProgressWnd* progress = Module1.NewProgressWnd(null);
         Wnd bar = Module1.W(*(HWND__**) ((IntPtr) progress + 328));
         Assert.Equal((0, 100, 1), (bar.lower, bar.upper, bar.step));
-        Module1.kqg(progress, 0, 200, 10);
-        Module1.kqi(progress, 40);
-        Assert.Equal(40, Module1.kqh(progress));
+        Module1.SetRange(progress, 0, 200, 10);
+        Module1.SetPos(progress, 40);
+        Assert.Equal(40, Module1.StepIt(progress));
         Assert.Equal((50, 50, 200, 10), (Field(progress, 144), bar.position, bar.upper, bar.step));
-        Module1.kqe(progress);
+        Module1.Hide(progress);
         Assert.Equal(0, Module1.IsWindowVisible(Module1.GetSafeHwnd((CWnd*) progress)));
-        Module1.kqf(progress);
+        Module1.Show(progress);
         Assert.Equal(1, Module1.IsWindowVisible(Module1.GetSafeHwnd((CWnd*) progress)));
         Module1.DestroyWindow((CWnd*) progress);
-        Module1.kqg(progress, 5, 6, 7);
-        Assert.Equal((50, 200, 10), (Module1.kqh(progress), Field(progress, 156), Field(progress, 152)));
+        Module1.SetRange(progress, 5, 6, 7);
+        Assert.Equal((50, 200, 10), (Module1.StepIt(progress), Field(progress, 156), Field(progress, 152)));
     }
 
     [Fact]
@@ -36,11 +36,11 @@ public unsafe class ControlTests
         Assert.Equal((1, 0, 1), (Field(progress, 132), Module1.IsWindowVisible(hWnd), Module1.IsWindow(hWnd)));
         Module1.Pump();
         Assert.Equal(0, Module1.IsWindow(hWnd));
-        Module1.kqn(progress);
+        Module1.DestroyWindow(progress);
         Assert.True(ScreenTests.Screen(parent).enabled);
         Assert.Equal(0, Field(progress, 136));
         Module1.EnableWindow((CWnd*) parent, 0);
-        Module1.kqn(progress);
+        Module1.DestroyWindow(progress);
         Assert.False(ScreenTests.Screen(parent).enabled);
         Module1.DestroyWindow((CWnd*) parent);
     }
@@ -56,8 +56,8 @@ public unsafe class ControlTests
             row = (sbyte**) Module1.@new(16U);
             row[0] = Module1.Str("Smith");
             row[1] = Module1.Str("1200");
-            Assert.Equal(i, Module1.ksj((CListCtrl*) list, i, row[0]));
-            Module1.ksx(list, i, row);
+            Assert.Equal(i, Module1.InsertItem((CListCtrl*) list, i, row[0]));
+            Module1.SetItemData(list, i, row);
         }
         return list;
     }
@@ -70,7 +70,7 @@ public unsafe class ControlTests
         Assert.Equal("Smith", wnd.rows[2].text);
         Assert.True(Module1.GetItemData((CListCtrl*) list, 2) is var data && *(int*) data == (int) row);
         void* name = row[1];
-        Module1.ksr(list);
+        Module1.DeleteAllItems(list);
         Assert.Empty(wnd.rows);
         Assert.False(Module1.IsLive(row) || Module1.IsLive(name));
         Module1.DestroyWindow((CWnd*) list);

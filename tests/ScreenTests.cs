@@ -55,7 +55,7 @@ public unsafe class ScreenTests
         CPayer3* payer = Module1.NewCPayer3();
         *(int*) ((IntPtr) payer + 208) = (int) Module1.Str("Acme");
         CDataExchange load = new CDataExchange { m_pDlgWnd = (CWnd*) payer };
-        Module1.kjc(payer, &load);
+        Module1.DoDataExchange(payer, &load);
         Assert.Equal("Acme", Control(payer, 1051).text);
         Assert.True(Module1.GetSafeHwnd((CWnd*) ((IntPtr) payer + 216)) == (HWND__*) Control(payer, 1018).handle);
         Assert.True(Module1.GetSafeHwnd((CWnd*) ((IntPtr) payer + 344)) == (HWND__*) Control(payer, 1019).handle);
