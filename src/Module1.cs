@@ -54,7 +54,7 @@ internal partial class Module1
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.OnHScroll(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nSBCode, nPos, pScrollBar);
+        Module1.OnHScroll(*(CScrollHelper**) ((IntPtr) payee + 7312), nSBCode, nPos, pScrollBar);
     }
 
     internal static unsafe void OnVScroll(
@@ -63,11 +63,11 @@ internal partial class Module1
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.OnVScroll(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nSBCode, nPos, pScrollBar);
+        Module1.OnVScroll(*(CScrollHelper**) ((IntPtr) payee + 7312), nSBCode, nPos, pScrollBar);
     }
 
     internal static unsafe int OnMouseWheel(CPayee* payee, uint nFlags, short zDelta, CPoint pt) =>
-        Module1.OnMouseWheel(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nFlags, zDelta, pt);
+        Module1.OnMouseWheel(*(CScrollHelper**) ((IntPtr) payee + 7312), nFlags, zDelta, pt);
 
     /// <summary>
     /// Default runs on the window before the helper is told about the new size. The helper's OnSize ignores the type
@@ -76,7 +76,7 @@ internal partial class Module1
     internal static unsafe void OnSize(CPayee* payee, uint nType, int cx, int cy)
     {
         Module1.Default((CWnd*) payee);
-        Module1.OnSize(*(CScrollHelper**) ((IntPtr) (void*) payee + 7312), nType, cx, cy);
+        Module1.OnSize(*(CScrollHelper**) ((IntPtr) payee + 7312), nType, cx, cy);
     }
 
     /// <summary>
@@ -119,9 +119,9 @@ internal partial class Module1
 
     internal static unsafe void DoDataExchange(CPayer3* payer, CDataExchange* pDX)
     {
-        Module1.DDX_CBString(pDX, 1051, (CStringT*) ((IntPtr) (void*) payer + 208));
-        Module1.DDX_Control(pDX, 1018, (CWnd*) ((IntPtr) (void*) payer + 216));
-        Module1.DDX_Control(pDX, 1019, (CWnd*) ((IntPtr) (void*) payer + 344));
+        Module1.DDX_CBString(pDX, 1051, (CStringT*) ((IntPtr) payer + 208));
+        Module1.DDX_Control(pDX, 1018, (CWnd*) ((IntPtr) payer + 216));
+        Module1.DDX_Control(pDX, 1019, (CWnd*) ((IntPtr) payer + 344));
     }
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(CPayer3* payer) => Module1.CPayer3MessageMap();
@@ -149,8 +149,8 @@ internal partial class Module1
     internal static unsafe PayersNode* LowerBound(PayersTree* tree, int* _Keyval)
     {
         PayersNode* pNode = (PayersNode*) *(int*) tree;
-        PayersNode* pCurrent = (PayersNode*) *(int*) ((IntPtr) (void*) pNode + 4);
-        if (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0)
+        PayersNode* pCurrent = (PayersNode*) *(int*) ((IntPtr) pNode + 4);
+        if (*(sbyte*) ((IntPtr) pCurrent + 13) == 0)
         {
             int key = *_Keyval;
             do
@@ -158,9 +158,9 @@ internal partial class Module1
                 // Smaller keys go right. Otherwise this node becomes the best candidate and the
                 // search goes left. The result is the first node whose key is not less than the
                 // key. When every key is smaller, or the tree is empty, the head node comes back.
-                if (*(int*) ((IntPtr) (void*) pCurrent + 16) < key)
+                if (*(int*) ((IntPtr) pCurrent + 16) < key)
                 {
-                    pCurrent = (PayersNode*) *(int*) ((IntPtr) (void*) pCurrent + 8);
+                    pCurrent = (PayersNode*) *(int*) ((IntPtr) pCurrent + 8);
                 }
                 else
                 {
@@ -168,7 +168,7 @@ internal partial class Module1
                     pCurrent = (PayersNode*) *(int*) pCurrent;
                 }
             }
-            while (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0);
+            while (*(sbyte*) ((IntPtr) pCurrent + 13) == 0);
         }
         return pNode;
     }
@@ -182,7 +182,7 @@ internal partial class Module1
     internal static unsafe void DestroyNode(PayersTree* tree, PayersNode* _Newnode)
     {
         PayersPair* pair = (PayersPair*) ((IntPtr) _Newnode + 16);
-        Module1.Destruct((CPayers*) ((IntPtr) (void*) pair + 4));
+        Module1.Destruct((CPayers*) ((IntPtr) pair + 4));
         Module1.Deallocate((PayersAllocator*) tree, _Newnode);
     }
 
@@ -212,7 +212,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void Deallocate(PayersAllocator* _Al, PayersNode* _Ptr)
     {
-        Module1.delete((void*) _Ptr, 100U);
+        Module1.delete(_Ptr, 100U);
     }
 
     internal static unsafe CRuntimeClass* PayrollYearBaseClass() => Module1.CDialogClass();
@@ -270,8 +270,8 @@ internal partial class Module1
 
     internal static unsafe void DoDataExchange(PDSHowTo* dialog, CDataExchange* pDX)
     {
-        Module1.DDX_Control(pDX, 2, (CWnd*) ((IntPtr) (void*) dialog + 208));
-        Module1.DDX_Control(pDX, 1325, (CWnd*) ((IntPtr) (void*) dialog + 336));
+        Module1.DDX_Control(pDX, 2, (CWnd*) ((IntPtr) dialog + 208));
+        Module1.DDX_Control(pDX, 1325, (CWnd*) ((IntPtr) dialog + 336));
     }
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(PDSHowTo* dialog) => Module1.PDSHowToMessageMap();
@@ -285,7 +285,7 @@ internal partial class Module1
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.OnHScroll(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nSBCode, nPos, pScrollBar);
+        Module1.OnHScroll(*(CScrollHelper**) ((IntPtr) dialog + 464), nSBCode, nPos, pScrollBar);
     }
 
     internal static unsafe void OnVScroll(
@@ -294,22 +294,22 @@ internal partial class Module1
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.OnVScroll(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nSBCode, nPos, pScrollBar);
+        Module1.OnVScroll(*(CScrollHelper**) ((IntPtr) dialog + 464), nSBCode, nPos, pScrollBar);
     }
 
-    internal static unsafe int OnMouseWheel(PDSHowTo* dialog, uint nFlags, short zDelta, CPoint pt) => Module1.OnMouseWheel(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nFlags, zDelta, pt);
+    internal static unsafe int OnMouseWheel(PDSHowTo* dialog, uint nFlags, short zDelta, CPoint pt) => Module1.OnMouseWheel(*(CScrollHelper**) ((IntPtr) dialog + 464), nFlags, zDelta, pt);
 
     internal static unsafe void OnSize(PDSHowTo* dialog, uint nType, int cx, int cy)
     {
         Module1.Default((CWnd*) dialog);
-        Module1.OnSize(*(CScrollHelper**) ((IntPtr) (void*) dialog + 464), nType, cx, cy);
+        Module1.OnSize(*(CScrollHelper**) ((IntPtr) dialog + 464), nType, cx, cy);
     }
 
     internal static unsafe CArchive* ReadInt(CArchive* archive, int* i) => Module1.Read(archive, i);
 
     internal static unsafe CRuntimeClass* PermDataSetMenuBaseClass() => Module1.MenuBaseClass();
 
-    internal static unsafe void DoDataExchange(PermDataSetMenu* menu, CDataExchange* pDX) => Module1.DDX_Control(pDX, 1025, (CWnd*) ((IntPtr) (void*) menu + 208));
+    internal static unsafe void DoDataExchange(PermDataSetMenu* menu, CDataExchange* pDX) => Module1.DDX_Control(pDX, 1025, (CWnd*) ((IntPtr) menu + 208));
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(PermDataSetMenu* menu) => Module1.PermDataSetMenuMessageMap();
 
@@ -328,7 +328,7 @@ internal partial class Module1
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.OnHScroll(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nSBCode, nPos, pScrollBar);
+        Module1.OnHScroll(*(CScrollHelper**) ((IntPtr) menu + 336), nSBCode, nPos, pScrollBar);
     }
 
     internal static unsafe void OnVScroll(
@@ -337,15 +337,15 @@ internal partial class Module1
       uint nPos,
       CScrollBar* pScrollBar)
     {
-        Module1.OnVScroll(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nSBCode, nPos, pScrollBar);
+        Module1.OnVScroll(*(CScrollHelper**) ((IntPtr) menu + 336), nSBCode, nPos, pScrollBar);
     }
 
-    internal static unsafe int OnMouseWheel(PermDataSetMenu* menu, uint nFlags, short zDelta, CPoint pt) => Module1.OnMouseWheel(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nFlags, zDelta, pt);
+    internal static unsafe int OnMouseWheel(PermDataSetMenu* menu, uint nFlags, short zDelta, CPoint pt) => Module1.OnMouseWheel(*(CScrollHelper**) ((IntPtr) menu + 336), nFlags, zDelta, pt);
 
     internal static unsafe void OnSize(PermDataSetMenu* menu, uint nType, int cx, int cy)
     {
         Module1.Default((CWnd*) menu);
-        Module1.OnSize(*(CScrollHelper**) ((IntPtr) (void*) menu + 336), nType, cx, cy);
+        Module1.OnSize(*(CScrollHelper**) ((IntPtr) menu + 336), nType, cx, cy);
     }
 
     internal static unsafe rn* Construct(rn* value)
@@ -361,15 +361,15 @@ internal partial class Module1
     internal static unsafe YTDNode* LowerBound(YTDTree* tree, int* _Keyval)
     {
         YTDNode* pNode = (YTDNode*) *(int*) tree;
-        YTDNode* pCurrent = (YTDNode*) *(int*) ((IntPtr) (void*) pNode + 4);
-        if (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0)
+        YTDNode* pCurrent = (YTDNode*) *(int*) ((IntPtr) pNode + 4);
+        if (*(sbyte*) ((IntPtr) pCurrent + 13) == 0)
         {
             int key = *_Keyval;
             do
             {
-                if (*(int*) ((IntPtr) (void*) pCurrent + 16) < key)
+                if (*(int*) ((IntPtr) pCurrent + 16) < key)
                 {
-                    pCurrent = (YTDNode*) *(int*) ((IntPtr) (void*) pCurrent + 8);
+                    pCurrent = (YTDNode*) *(int*) ((IntPtr) pCurrent + 8);
                 }
                 else
                 {
@@ -377,7 +377,7 @@ internal partial class Module1
                     pCurrent = (YTDNode*) *(int*) pCurrent;
                 }
             }
-            while (*(sbyte*) ((IntPtr) (void*) pCurrent + 13) == (sbyte) 0);
+            while (*(sbyte*) ((IntPtr) pCurrent + 13) == 0);
         }
         return pNode;
     }
@@ -391,7 +391,7 @@ internal partial class Module1
     internal static unsafe void DestroyNode(YTDTree* tree, YTDNode* _Newnode)
     {
         YTDPair* pair = (YTDPair*) ((IntPtr) _Newnode + 16);
-        Module1.Destruct((YTDObject*) ((IntPtr) (void*) pair + 8));
+        Module1.Destruct((YTDObject*) ((IntPtr) pair + 8));
         Module1.Deallocate((YTDAllocator*) tree, _Newnode);
     }
 
@@ -421,7 +421,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe prcat* Assign(prcat* target, prcat* cSource)
     {
-        if ((void*) target == (void*) cSource)
+        if (target == cSource)
             return target;
         *(int*) ((IntPtr) (void*) target + 4) = *(int*) ((IntPtr) (void*) cSource + 4);
         *(int*) ((IntPtr) (void*) target + 8) = *(int*) ((IntPtr) (void*) cSource + 8);
@@ -456,7 +456,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe PrhstNew* Assign(PrhstNew* target, PrhstNew* cSource)
     {
-        if ((void*) target == (void*) cSource)
+        if (target == cSource)
             return target;
         *(int*) ((IntPtr) (void*) target + 4) = *(int*) ((IntPtr) (void*) cSource + 4);
         *(int*) ((IntPtr) (void*) target + 8) = *(int*) ((IntPtr) (void*) cSource + 8);
@@ -589,7 +589,7 @@ internal partial class Module1
     /// <summary>
     /// A null window yields a null handle instead of a read at offset 32.
     /// </summary>
-    internal static unsafe HWND__* GetSafeHwnd(CWnd* wnd) => wnd == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) wnd + 32);
+    internal static unsafe HWND__* GetSafeHwnd(CWnd* wnd) => wnd == null ? null : *(HWND__**) ((IntPtr) wnd + 32);
 
     /// <summary>
     /// Acts only on a live, visible window. 268435456 is 0x10000000, the WS_VISIBLE style bit,
@@ -599,8 +599,8 @@ internal partial class Module1
     {
         // IsWindow returns 0 for a null handle, so offset 32 is read again only when progress is
         // non-null.
-        int isWindow = Module1.IsWindow(progress == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) progress + 32));
-        if (isWindow == 0 || Module1.IsWindowVisible(*(HWND__**) ((IntPtr) (void*) progress + 32)) == 0)
+        int isWindow = Module1.IsWindow(progress == null ? null : *(HWND__**) ((IntPtr) progress + 32));
+        if (isWindow == 0 || Module1.IsWindowVisible(*(HWND__**) ((IntPtr) progress + 32)) == 0)
             return;
         Module1.ShowWindow((CWnd*) progress, 0);
         Module1.ModifyStyle((CWnd*) progress, 268435456U, 0U, 0U);
@@ -613,11 +613,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void Show(CProgressWnd* progress)
     {
-        if (Module1.IsWindow(progress == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) progress + 32)) == 0 || Module1.IsWindowVisible(*(HWND__**) ((IntPtr) (void*) progress + 32)) != 0)
+        if (Module1.IsWindow(progress == null ? null : *(HWND__**) ((IntPtr) progress + 32)) == 0 || Module1.IsWindowVisible(*(HWND__**) ((IntPtr) progress + 32)) != 0)
             return;
         Module1.ModifyStyle((CWnd*) progress, 0U, 268435456U, 0U);
         Module1.ShowWindow((CWnd*) progress, 8);
-        Module1.RedrawWindow(*(HWND__**) ((IntPtr) (void*) progress + 32), (tagRECT*) 0, (HRGN__*) 0, 1285U);
+        Module1.RedrawWindow(*(HWND__**) ((IntPtr) progress + 32), (tagRECT*) 0, (HRGN__*) 0, 1285U);
     }
 
     /// <summary>
@@ -627,12 +627,12 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void SetRange(CProgressWnd* progress, int nLower, int nUpper, int nStep)
     {
-        if (Module1.IsWindow(progress == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) progress + 32)) == 0)
+        if (Module1.IsWindow(progress == null ? null : *(HWND__**) ((IntPtr) progress + 32)) == 0)
             return;
         Module1.SendMessageA(*(HWND__**) ((IntPtr) progress + 328), 1030U, (uint) nLower, nUpper);
-        *(int*) ((IntPtr) (void*) progress + 156) = nUpper;
-        *(int*) ((IntPtr) (void*) progress + 160) = nLower;
-        *(int*) ((IntPtr) (void*) progress + 152) = nStep;
+        *(int*) ((IntPtr) progress + 156) = nUpper;
+        *(int*) ((IntPtr) progress + 160) = nLower;
+        *(int*) ((IntPtr) progress + 152) = nStep;
         Module1.SendMessageA(*(HWND__**) ((IntPtr) progress + 328), 1028U, (uint) nStep, 0);
     }
 
@@ -643,10 +643,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int StepIt(CProgressWnd* progress)
     {
-        if (Module1.IsWindow(progress == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) progress + 32)) == 0)
-            return *(int*) ((IntPtr) (void*) progress + 144);
+        if (Module1.IsWindow(progress == null ? null : *(HWND__**) ((IntPtr) progress + 32)) == 0)
+            return *(int*) ((IntPtr) progress + 144);
         Module1.Show(progress);
-        return Module1.SetPos(progress, *(int*) ((IntPtr) (void*) progress + 152) + *(int*) ((IntPtr) (void*) progress + 144));
+        return Module1.SetPos(progress, *(int*) ((IntPtr) progress + 152) + *(int*) ((IntPtr) progress + 144));
     }
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(CProgressWnd* progress) => Module1.CProgressWndMessageMap();
@@ -658,16 +658,16 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void OnCancel(CProgressWnd* progress)
     {
-        if (*(int*) ((IntPtr) (void*) progress + 140) != 0)
+        if (*(int*) ((IntPtr) progress + 140) != 0)
             Module1.SaveSettings(progress);
-        *(int*) ((IntPtr) (void*) progress + 132) = 1;
+        *(int*) ((IntPtr) progress + 132) = 1;
         Module1.Hide(progress);
-        if (*(int*) ((IntPtr) (void*) progress + 136) != 0)
-            Module1.PostMessageA(*(HWND__**) ((IntPtr) (void*) progress + 32), 16U, 0U, 0);
+        if (*(int*) ((IntPtr) progress + 136) != 0)
+            Module1.PostMessageA(*(HWND__**) ((IntPtr) progress + 32), 16U, 0U, 0);
         CWnd* cwnd = Module1.AfxGetMainWnd();
-        if (cwnd == null || Module1.IsWindow(*(HWND__**) ((IntPtr) (void*) cwnd + 32)) == 0)
+        if (cwnd == null || Module1.IsWindow(*(HWND__**) ((IntPtr) cwnd + 32)) == 0)
             return;
-        Module1.SetForegroundWindow(*(HWND__**) ((IntPtr) (void*) cwnd + 32));
+        Module1.SetForegroundWindow(*(HWND__**) ((IntPtr) cwnd + 32));
     }
 
     /// <summary>
@@ -676,11 +676,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int DestroyWindow(CProgressWnd* progress)
     {
-        if (*(int*) ((IntPtr) (void*) progress + 140) != 0)
+        if (*(int*) ((IntPtr) progress + 140) != 0)
             Module1.SaveSettings(progress);
-        if (*(int*) ((IntPtr) (void*) progress + 136) != 0)
+        if (*(int*) ((IntPtr) progress + 136) != 0)
         {
-            *(int*) ((IntPtr) (void*) progress + 136) = 0;
+            *(int*) ((IntPtr) progress + 136) = 0;
             Module1.AfxGetMainWnd();
             CWnd* parent = (CWnd*) *(int*) ((IntPtr) progress + 128);
             if (parent != null)
@@ -722,9 +722,9 @@ internal partial class Module1
     /// </summary>
     internal static int GetJulianDay(ushort Year, ushort Month, ushort Day)
     {
-        int year = (int) Year;
-        int month = (int) Month;
-        int day = (int) Day;
+        int year = Year;
+        int month = Month;
+        int day = Day;
         if (month > 2)
         {
             month = month - 3;
@@ -837,7 +837,7 @@ internal partial class Module1
     {
         Module1.PreSubclassWindow((CWnd*) list);
         CWnd* header = (CWnd*) Module1.GetHeaderCtrl((CListCtrl*) list);
-        Module1.SubclassWindow((CWnd*) ((IntPtr) (void*) list + 128), header == null ? (HWND__*) null : *(HWND__**) ((IntPtr) (void*) header + 32));
+        Module1.SubclassWindow((CWnd*) ((IntPtr) list + 128), header == null ? null : *(HWND__**) ((IntPtr) header + 32));
     }
 
     /// <summary>
@@ -851,17 +851,17 @@ internal partial class Module1
         ItemData* itemData = Module1.GetItemData((CListCtrl*) list, iItem);
         sbyte** texts = *(sbyte***) itemData;
         int index = 0;
-        if (0 < *(int*) ((IntPtr) (void*) list + 264))
+        if (0 < *(int*) ((IntPtr) list + 264))
         {
             do
             {
-                Module1.deleteArray((void*) texts[index]);
+                Module1.deleteArray(texts[index]);
                 index = index + 1;
             }
-            while (index < *(int*) ((IntPtr) (void*) list + 264));
+            while (index < *(int*) ((IntPtr) list + 264));
         }
-        Module1.deleteArray((void*) texts);
-        Module1.delete((void*) itemData, 8U);
+        Module1.deleteArray(texts);
+        Module1.delete(itemData, 8U);
         Module1.SetItem((CListCtrl*) list, iItem, 0, 4U, 0, 0, 0U, 0U, 0);
     }
 
@@ -873,16 +873,16 @@ internal partial class Module1
     internal static unsafe int DeleteAllItems(CSortListCtrl* list)
     {
         int item = 0;
-        if (0 < Module1.SendMessageA(*(HWND__**) ((IntPtr) (void*) list + 32), 4100U, 0U, 0))
+        if (0 < Module1.SendMessageA(*(HWND__**) ((IntPtr) list + 32), 4100U, 0U, 0))
         {
             do
             {
                 Module1.FreeItemMemory(list, item);
                 item = item + 1;
             }
-            while (item < Module1.SendMessageA(*(HWND__**) ((IntPtr) (void*) list + 32), 4100U, 0U, 0));
+            while (item < Module1.SendMessageA(*(HWND__**) ((IntPtr) list + 32), 4100U, 0U, 0));
         }
-        return Module1.SendMessageA(*(HWND__**) ((IntPtr) (void*) list + 32), 4105U, 0U, 0);
+        return Module1.SendMessageA(*(HWND__**) ((IntPtr) list + 32), 4105U, 0U, 0);
     }
 
     /// <summary>
@@ -898,7 +898,7 @@ internal partial class Module1
         {
             do
             {
-                if (Module1.isdigit((int) pszText[index]) == 0)
+                if (Module1.isdigit(pszText[index]) == 0)
                     return false;
                 index = index + 1;
             }
@@ -914,7 +914,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsDate(sbyte* pszText)
     {
-        return Module1.lstrlenA(pszText) == 10 && Module1.isdigit((int) *pszText) != 0 && (Module1.isdigit((int) *(sbyte*) ((IntPtr) pszText + 1)) != 0 && (int) *(sbyte*) ((IntPtr) pszText + 2) == 47 && (Module1.isdigit((int) *(sbyte*) ((IntPtr) pszText + 3)) != 0 && Module1.isdigit((int) *(sbyte*) ((IntPtr) pszText + 4)) != 0 && ((int) *(sbyte*) ((IntPtr) pszText + 5) == 47 && Module1.isdigit((int) *(sbyte*) ((IntPtr) pszText + 6)) != 0)) && Module1.isdigit((int) *(sbyte*) ((IntPtr) pszText + 7)) != 0 && (Module1.isdigit((int) *(sbyte*) ((IntPtr) pszText + 8)) != 0 && Module1.isdigit((int) *(sbyte*) ((IntPtr) pszText + 9)) != 0));
+        return Module1.lstrlenA(pszText) == 10 && Module1.isdigit(*pszText) != 0 && (Module1.isdigit(*(sbyte*) ((IntPtr) pszText + 1)) != 0 && *(sbyte*) ((IntPtr) pszText + 2) == 47 && (Module1.isdigit(*(sbyte*) ((IntPtr) pszText + 3)) != 0 && Module1.isdigit(*(sbyte*) ((IntPtr) pszText + 4)) != 0 && (*(sbyte*) ((IntPtr) pszText + 5) == 47 && Module1.isdigit(*(sbyte*) ((IntPtr) pszText + 6)) != 0)) && Module1.isdigit(*(sbyte*) ((IntPtr) pszText + 7)) != 0 && (Module1.isdigit(*(sbyte*) ((IntPtr) pszText + 8)) != 0 && Module1.isdigit(*(sbyte*) ((IntPtr) pszText + 9)) != 0));
     }
 
     /// <summary>
@@ -923,14 +923,14 @@ internal partial class Module1
     internal static unsafe void OnDestroy(CSortListCtrl* list)
     {
         int item = 0;
-        if (0 < Module1.SendMessageA(*(HWND__**) ((IntPtr) (void*) list + 32), 4100U, 0U, 0))
+        if (0 < Module1.SendMessageA(*(HWND__**) ((IntPtr) list + 32), 4100U, 0U, 0))
         {
             do
             {
                 Module1.FreeItemMemory(list, item);
                 item = item + 1;
             }
-            while (item < Module1.SendMessageA(*(HWND__**) ((IntPtr) (void*) list + 32), 4100U, 0U, 0));
+            while (item < Module1.SendMessageA(*(HWND__**) ((IntPtr) list + 32), 4100U, 0U, 0));
         }
         Module1.OnDestroy((CWnd*) list);
     }
@@ -963,7 +963,7 @@ internal partial class Module1
         finally
         {
             if (!flag)
-                Module1.delete((void*) pVoid, 8U);
+                Module1.delete(pVoid, 8U);
         }
         *(int*) itemData = (int) arrpsz;
         return Module1.SetItem((CListCtrl*) list, iItem, 0, 4U, 0, 0, 0U, 0U, (int) itemData);
