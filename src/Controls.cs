@@ -21,7 +21,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// SetDisplaySize. The helper holds the window as an int at 0, then the page size at 4, the display size at
+    /// The helper holds the window as an int at 0, then the page size at 4, the display size at
     /// 12 and the scroll position at 20, each as a width and a height.
     /// </summary>
     internal static unsafe void SetDisplaySize(CScrollHelper* helper, int displayWidth, int displayHeight)
@@ -85,7 +85,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// UpdateScrollInfo: the page is the window's client area. Where the display is larger than the page the
+    /// The page is the window's client area. Where the display is larger than the page the
     /// bar spans the display with the page as its page; else the position returns to 0.
     /// </summary>
     internal static unsafe void UpdateScrollInfo(CScrollHelper* helper)
@@ -139,7 +139,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// SetPos: shows the window, keeps the position at 144, moves the bar and returns the old position. With no
+    /// Shows the window, keeps the position at 144, moves the bar and returns the old position. With no
     /// window the position at 144 comes back.
     /// </summary>
     internal static unsafe int SetPos(CProgressWnd* progress, int nPos)

@@ -131,7 +131,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// GetDlgItem: the object of the child window with this id.
+    /// The object of the child window with this id.
     /// </summary>
     internal static unsafe CWnd* GetDlgItem(CWnd* wnd, int nID)
     {
@@ -140,7 +140,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// EnableWindow: returns whether the window was disabled.
+    /// Returns whether the window was disabled.
     /// </summary>
     internal static unsafe int EnableWindow(CWnd* wnd, int bEnable)
     {
@@ -218,7 +218,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// ShowWindow: returns whether the window was visible.
+    /// Returns whether the window was visible.
     /// </summary>
     internal static unsafe int ShowWindow(CWnd* wnd, int nCmdShow)
     {
@@ -228,9 +228,6 @@ internal partial class Module1
         return wasVisible;
     }
 
-    /// <summary>
-    /// ModifyStyle.
-    /// </summary>
     internal static unsafe int ModifyStyle(CWnd* wnd, uint dwRemove, uint dwAdd, uint nFlags)
     {
         Wnd window = Module1.W(Module1.GetSafeHwnd(wnd));
@@ -239,7 +236,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// DestroyWindow: WM_DESTROY goes through the message map, then the children go too.
+    /// WM_DESTROY goes through the message map, then the children go too.
     /// </summary>
     internal static unsafe int DestroyWindow(CWnd* wnd)
     {
@@ -268,7 +265,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// SubclassWindow: the object takes the window over and its PreSubclassWindow runs.
+    /// The object takes the window over and its PreSubclassWindow runs.
     /// </summary>
     internal static unsafe int SubclassWindow(CWnd* wnd, HWND__* hWnd)
     {
